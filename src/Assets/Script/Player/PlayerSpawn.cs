@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class PlayerSpawn : MonoBehaviour
+{
+    void Start()
+    {
+        ToolBox.player.transform.position = transform.position;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class water : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

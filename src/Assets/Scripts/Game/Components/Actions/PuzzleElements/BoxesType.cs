@@ -1,0 +1,5 @@
+enum BoxesType
+{
+    Wood,
+    Iron,
+}

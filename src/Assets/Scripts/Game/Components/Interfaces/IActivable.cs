@@ -1,0 +1,5 @@
+interface IActivable
+{
+    bool IsActivated();
+    void ChangeState();
+}

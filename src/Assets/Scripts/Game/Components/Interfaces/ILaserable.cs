@@ -1,0 +1,6 @@
+interface ILaserable
+{
+    bool IsOnLaser();
+    void OnLaser();
+    void OutLaser();
+}

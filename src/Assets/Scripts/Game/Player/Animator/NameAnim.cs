@@ -1,0 +1,18 @@
+namespace Player
+{
+    [System.Serializable]
+    public enum NameAnim
+    {
+        Annoyed,
+        Base,
+        Dance,
+        FightIdle,
+        Focus,
+        LookingArround,
+        Pointing,
+        Succes,
+        Uprock,
+        Snatch,
+        Taunt
+    }
+}

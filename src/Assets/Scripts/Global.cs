@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Global : MonoBehaviour
+{
+	void Awake()
+	{
+        TheScenes.EnsurePersistentExistence();
+	}
+}

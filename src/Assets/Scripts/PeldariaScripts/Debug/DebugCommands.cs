@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class DebugCommands : MonoBehaviour
+{
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+using EX;
+
+public class PlayerHitBehaviour : StateMachineBehaviour {
+}
