@@ -7,6 +7,7 @@ public partial class Singleton<T> : MonoBehaviour
 	private static readonly string Name = typeof(T).ToString();
 
 	private static T m_instance = null;
+	protected sealed class CtorArgType { }
 	protected static readonly CtorArgType CtorArg = null;
 	
 	protected Singleton(CtorArgType _arg)

@@ -4,7 +4,7 @@ using System.IO;
 
 public class TheData : Singleton<TheData>
 {
-    Savable m_savable = null;
+    Savable m_savable;
 
     [SerializeField]
     OptionSetting m_defaultOptionSetting = new OptionSetting();

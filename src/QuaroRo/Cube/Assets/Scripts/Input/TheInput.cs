@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 public class TheInput : Singleton<TheInput>
 {
-	private TheInput() { }
+	private TheInput() : base(CtorArg) { }
 	static List<Axis> axisList = new List<Axis>();
 
 	[SerializeField]

@@ -2,4 +2,5 @@ enum BoxesType
 {
     Wood,
     Iron,
+    Destroyable,
 }

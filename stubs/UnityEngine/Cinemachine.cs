@@ -1,0 +1,132 @@
+// Stand-in for the Cinemachine package, plain: a virtual camera sits on its Follow target and looks at its LookAt
+// target; a state-driven camera takes its first child camera's place; the brain's object takes the enabled camera of
+// highest Priority (the latest enabled wins a tie), moving there over a blend and standing exactly on it after.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Cinemachine
+{
+    public interface ICinemachineCamera
+    {
+        string Name { get; }
+        int Priority { get; set; }
+        GameObject VirtualCameraGameObject { get; }
+        void OnTargetObjectWarped(Transform target, Vector3 positionDelta);
+    }
+
+    public class CinemachineVirtualCameraBase : MonoBehaviour, ICinemachineCamera
+    {
+        public int m_Priority = 10;
+        public Transform m_Follow;
+        public Transform m_LookAt;
+        public string Name => name;
+        public int Priority { get { return m_Priority; } set { m_Priority = value; } }
+        public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
+        public Transform LookAt { get { return m_LookAt; } set { m_LookAt = value; } }
+        public GameObject VirtualCameraGameObject => gameObject;
+
+        public void OnTargetObjectWarped(Transform target, Vector3 positionDelta) { transform.position += positionDelta; }
+
+        internal virtual void UpdatePose()
+        {
+            if (m_Follow) transform.position = m_Follow.position;
+            if (m_LookAt) transform.LookAt(m_LookAt.position);
+        }
+
+        public override string ToString() => $"{GetType().Name} priority={m_Priority} follow={(m_Follow ? m_Follow.name : "-")} lookAt={(m_LookAt ? m_LookAt.name : "-")}";
+    }
+
+    public class CinemachineVirtualCamera : CinemachineVirtualCameraBase { }
+
+    public class CinemachineStateDrivenCamera : CinemachineVirtualCameraBase
+    {
+        public Animator m_AnimatedTarget;
+
+        internal override void UpdatePose()
+        {
+            CinemachineVirtualCameraBase child = GetComponentsInChildren<CinemachineVirtualCameraBase>().FirstOrDefault(c => c != this);
+            if (child == null) return;
+            child.UpdatePose();
+            transform.SetPositionAndRotation(child.transform.position, child.transform.rotation);
+        }
+    }
+
+    public class CinemachineBlend
+    {
+        public ICinemachineCamera CamB { get; internal set; }
+        public float Duration { get; internal set; }
+        public float TimeInBlend { get; internal set; }
+        internal Vector3 m_fromPosition;
+        internal Quaternion m_fromRotation;
+    }
+
+    public class CinemachineBrain : MonoBehaviour
+    {
+        public float m_DefaultBlendTime = 2f;
+        public ICinemachineCamera ActiveVirtualCamera { get; private set; }
+        public CinemachineBlend ActiveBlend { get; private set; }
+
+        static int s_order;
+        static Dictionary<CinemachineVirtualCameraBase, int> s_liveSince = new Dictionary<CinemachineVirtualCameraBase, int>();
+
+        internal static void Reset()
+        {
+            s_order = 0;
+            s_liveSince = new Dictionary<CinemachineVirtualCameraBase, int>();
+        }
+
+        internal static void UpdateAll()
+        {
+            List<CinemachineVirtualCameraBase> live = Object.FindObjectsOfType<CinemachineVirtualCameraBase>().Where(c => c.enabled).ToList();
+            foreach (var c in s_liveSince.Keys.Where(c => !live.Contains(c)).ToList()) s_liveSince.Remove(c);
+            foreach (var c in live) if (!s_liveSince.ContainsKey(c)) s_liveSince[c] = ++s_order;
+            List<CinemachineVirtualCameraBase> candidates =
+                live.Where(c => c.transform.parent == null || c.transform.parent.GetComponentInParent<CinemachineStateDrivenCamera>() == null).ToList();
+            foreach (var c in candidates) c.UpdatePose();
+            CinemachineVirtualCameraBase best = candidates.OrderByDescending(c => c.m_Priority).ThenByDescending(c => s_liveSince[c]).FirstOrDefault();
+            foreach (CinemachineBrain brain in Object.FindObjectsOfType<CinemachineBrain>())
+                if (brain.enabled) brain.Follow(best);
+        }
+
+        void Follow(CinemachineVirtualCameraBase best)
+        {
+            if (best == null) return;
+            if (!ReferenceEquals(best, ActiveVirtualCamera))
+            {
+                if (ActiveVirtualCamera != null && !(ActiveVirtualCamera as Object == null))
+                    ActiveBlend = new CinemachineBlend { CamB = best, Duration = m_DefaultBlendTime, m_fromPosition = transform.position, m_fromRotation = transform.rotation };
+                else
+                    ActiveBlend = null;
+                ActiveVirtualCamera = best;
+            }
+            if (ActiveBlend != null)
+            {
+                ActiveBlend.TimeInBlend += Time.deltaTime;
+                float t = Mathf.Clamp01(ActiveBlend.TimeInBlend / ActiveBlend.Duration);
+                t = t * t * (3f - 2f * t);
+                if (ActiveBlend.TimeInBlend >= ActiveBlend.Duration) ActiveBlend = null;
+                else
+                {
+                    transform.SetPositionAndRotation(Vector3.Lerp(ActiveBlend.m_fromPosition, best.transform.position, t),
+                                                     Quaternion.Lerp(ActiveBlend.m_fromRotation, best.transform.rotation, t));
+                    return;
+                }
+            }
+            transform.SetPositionAndRotation(best.transform.position, best.transform.rotation);
+        }
+
+        public override string ToString() =>
+            $"CinemachineBrain active={ActiveVirtualCamera?.Name ?? "-"} blending={(ActiveBlend != null ? "yes" : "no")}";
+    }
+
+    public class CinemachineDollyCart : MonoBehaviour
+    {
+        public float m_Speed;
+        public float m_Position;
+
+        void Update() { m_Position += m_Speed * Time.deltaTime; }
+
+        public override string ToString() => $"CinemachineDollyCart speed={m_Speed:0.00} position={m_Position:0.00}";
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for Unity's Input (the keyboard, mouse and pads): the host presses keys and holds axes.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space,
+        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, LeftControl,
+        Mouse0, Mouse1, Mouse2,
+        Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
+        Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9,
+    }
+
+    public enum CursorLockMode { None, Locked, Confined }
+
+    public static class Cursor
+    {
+        public static CursorLockMode lockState;
+        public static bool visible = true;
+    }
+
+    public static class Input
+    {
+        static HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+        static Dictionary<string, float> s_axes = new Dictionary<string, float>();
+        static Dictionary<string, float> s_previousAxes = new Dictionary<string, float>();
+        static Dictionary<string, float> s_frameAxes = new Dictionary<string, float>();
+
+        internal static void Reset()
+        {
+            s_held.Clear(); s_pressed.Clear(); s_down.Clear();
+            s_axes.Clear(); s_previousAxes.Clear(); s_frameAxes.Clear();
+        }
+
+        /// <summary>The key goes down (GetKeyDown holds through the next frame) and stays down.</summary>
+        public static void Press(KeyCode key) { if (s_held.Add(key)) s_pressed.Add(key); }
+        public static void Release(KeyCode key) { s_held.Remove(key); }
+        public static void SetAxis(string name, float value) { s_axes[name] = value; }
+
+        internal static void NextFrame()
+        {
+            s_down = s_pressed;
+            s_pressed = new HashSet<KeyCode>();
+            s_previousAxes = s_frameAxes;
+            s_frameAxes = new Dictionary<string, float>(s_axes);
+        }
+
+        public static bool GetKey(KeyCode key) => s_held.Contains(key) || s_down.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
+        public static bool anyKeyDown => s_down.Count > 0;
+        public static bool anyKey => s_held.Count > 0;
+
+        public static float GetAxis(string name) => s_frameAxes.TryGetValue(name, out float v) ? v : 0f;
+        public static float GetAxisRaw(string name) => GetAxis(name);
+        public static bool GetButton(string name) => GetAxis(name) != 0f;
+        public static bool GetButtonDown(string name) =>
+            GetAxis(name) != 0f && (!s_previousAxes.TryGetValue(name, out float p) || p == 0f);
+
+        public static void ResetInputAxes()
+        {
+            s_held.Clear(); s_pressed.Clear(); s_down.Clear();
+            s_axes.Clear(); s_frameAxes.Clear();
+        }
+
+        public static IEnumerable<string> HeldAxes() => s_axes.Where(a => a.Value != 0).Select(a => a.Key + "=" + a.Value);
+    }
+}

@@ -1,0 +1,138 @@
+// Stand-in for UnityEngine.Events, UnityEngine.UI, UnityEngine.EventSystems and TextMesh Pro: components that keep
+// their values and call their listeners; nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        List<UnityAction> m_listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => m_listeners.Add(call);
+        public void RemoveListener(UnityAction call) => m_listeners.Remove(call);
+        public void RemoveAllListeners() => m_listeners.Clear();
+        public void Invoke() { foreach (UnityAction a in m_listeners.ToArray()) a(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => m_listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => m_listeners.Remove(call);
+        public void Invoke(T0 arg) { foreach (UnityAction<T0> a in m_listeners.ToArray()) a(arg); }
+    }
+}
+
+namespace UnityEngine
+{
+    public sealed class Sprite : Object
+    {
+        public Sprite(string name) { this.name = name; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public override string ToString() => $"{GetType().Name} enabled={enabled} color={color}";
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public void SetNativeSize() { }
+        public override string ToString() => base.ToString() + $" sprite={sprite?.name}";
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public override string ToString() => base.ToString() + $" text=\"{text}\"";
+    }
+
+    [Serializable]
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite;
+        public Sprite pressedSprite;
+        public Sprite selectedSprite;
+        public Sprite disabledSprite;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        public SpriteState spriteState;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public override string ToString() => $"Button interactable={interactable} highlighted={spriteState.highlightedSprite?.name}";
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : Events.UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue = 0f;
+        public float maxValue = 1f;
+        float m_value;
+        public float value
+        {
+            get { return m_value; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == m_value) return;
+                m_value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+        public override string ToString() => $"Slider value={m_value:0.00}";
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+
+        void Awake() { current = this; }
+        public override string ToString() => $"EventSystem selected={(currentSelectedGameObject ? currentSelectedGameObject.name : "none")}";
+    }
+}
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : UnityEngine.UI.Graphic
+    {
+        public string text = "";
+        public override string ToString() => base.ToString() + $" text=\"{text}\"";
+    }
+}
