@@ -1,0 +1,111 @@
+// The typed commands of design.md: frames, keys, axes, UI clicks, object inspection, scenes and static calls.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static class Commands
+    {
+        static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+
+        public static void Execute(string line)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return;
+            string rest = string.Join(" ", words.Skip(1));
+            string allButLast = string.Join(" ", words.Skip(1).Take(words.Length - 2));
+            string last = words[words.Length - 1];
+            try
+            {
+                switch (words[0])
+                {
+                    case "frames": Engine.Step(int.Parse(rest)); break;
+                    case "press": Input.Press(Key(rest)); break;
+                    case "release": Input.Release(Key(rest)); break;
+                    case "tap": Input.Press(Key(rest)); Input.Release(Key(rest)); break;
+                    case "axis": Input.SetAxis(allButLast, float.Parse(last, Invariant)); break;
+                    case "click": Find(rest).GetComponent<Button>().onClick.Invoke(); break;
+                    case "hover":
+                        foreach (IPointerEnterHandler h in Find(rest).GetComponents<IPointerEnterHandler>())
+                            h.OnPointerEnter(new PointerEventData(EventSystem.current));
+                        break;
+                    case "slide": Find(allButLast).GetComponent<Slider>().value = float.Parse(last, Invariant); break;
+                    case "show": Engine.Print(Show(Find(rest))); break;
+                    case "scenes": Engine.Print(string.Join(", ", SceneManager.LoadedScenes().Select(s => s.name))); break;
+                    case "call": Engine.Print("=> " + Call(words[1], words.Skip(2).ToArray())); break;
+                    default: Engine.Print("unknown command: " + words[0]); break;
+                }
+            }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                Engine.Print($"error: {e.Message}");
+            }
+        }
+
+        static KeyCode Key(string name) => Enum.Parse<KeyCode>(name, true);
+
+        /// <summary>Scene/Root/Child..., inactive objects included.</summary>
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Split('/');
+            Scene scene = SceneManager.GetSceneByName(parts[0]);
+            if (!scene.IsValid()) throw new ArgumentException("no loaded scene " + parts[0]);
+            GameObject root = scene.GetRootGameObjects().FirstOrDefault(g => g.name == parts[1]) ?? throw new ArgumentException("no object " + path);
+            if (parts.Length == 2) return root;
+            Transform t = root.transform.Find(string.Join("/", parts.Skip(2)));
+            return t != null ? t.gameObject : throw new ArgumentException("no object " + path);
+        }
+
+        /// <summary>Active or not, world position, then each component on one line.</summary>
+        public static string Show(GameObject go)
+        {
+            string text = $"{go.name} active={go.activeInHierarchy} position={go.transform.position}";
+            foreach (Component c in go.GetComponents<Component>().Where(c => c != go.transform || c is RectTransform))
+                text += "\n  " + (c.GetType().Assembly == typeof(GameObject).Assembly ? c.ToString() : Describe(c));
+            return text;
+        }
+
+        static bool Simple(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color);
+
+        static string Describe(object o)
+        {
+            Type type = o.GetType();
+            var values = type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => Simple(f.FieldType)).Select(f => $"{f.Name}={f.GetValue(o)}")
+                .Concat(type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                            .Where(p => p.DeclaringType.Assembly != typeof(GameObject).Assembly && p.CanRead && p.GetIndexParameters().Length == 0 && Simple(p.PropertyType))
+                            .Select(p => $"{p.Name}={p.GetValue(o)}"));
+            return type.Name + " " + string.Join(" ", values);
+        }
+
+        /// <summary>A public static method (by name and argument count) or property (read, or set with one argument).</summary>
+        public static object Call(string target, string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            string typeName = target.Substring(0, dot), member = target.Substring(dot + 1);
+            Type type = typeof(TheData).Assembly.GetType(typeName) ?? throw new ArgumentException("no type " + typeName);
+            PropertyInfo prop = type.GetProperty(member, BindingFlags.Static | BindingFlags.Public);
+            if (prop != null)
+            {
+                if (args.Length == 0) return prop.GetValue(null);
+                prop.SetValue(null, Parse(args[0], prop.PropertyType));
+                return prop.GetValue(null);
+            }
+            MethodInfo method = type.GetMethods(BindingFlags.Static | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length)
+                ?? throw new ArgumentException($"no static {member}({args.Length} args) on {typeName}");
+            ParameterInfo[] ps = method.GetParameters();
+            object result = method.Invoke(null, args.Select((a, i) => Parse(a, ps[i].ParameterType)).ToArray());
+            return method.ReturnType == typeof(void) ? "done" : result;
+        }
+
+        static object Parse(string text, Type type) =>
+            type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, Invariant);
+    }
+}
