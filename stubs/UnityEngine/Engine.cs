@@ -19,6 +19,7 @@ namespace UnityEngine
         static List<Object> s_pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<Assembly> s_reloaded = new List<Assembly>();
+        static readonly List<(FieldInfo, object)> s_initialStatics = new List<(FieldInfo, object)>();
         static bool s_inStep;
         static float s_fixedAccumulator;
 
@@ -34,7 +35,21 @@ namespace UnityEngine
         public static void AddScene(string name, Action build) => SceneManager.AddToBuild(name, build);
 
         /// <summary>Static fields of these assemblies return to their initial values on Reset (Unity's domain reload).</summary>
-        public static void ReloadOnReset(Assembly assembly) { if (!s_reloaded.Contains(assembly)) s_reloaded.Add(assembly); }
+        public static void ReloadOnReset(Assembly assembly)
+        {
+            if (s_reloaded.Contains(assembly)) return;
+            s_reloaded.Add(assembly);
+            var types = assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
+            foreach (Type t in assembly.GetTypes())
+                for (Type b = t.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && !b.ContainsGenericParameters && b.Assembly == assembly && !types.Contains(b)) types.Add(b);
+            foreach (Type t in types)
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) s_initialStatics.Add((f, f.GetValue(null)));
+            }
+        }
 
         public static void Reset()
         {
@@ -56,23 +71,9 @@ namespace UnityEngine
             Cinemachine.CinemachineBrain.Reset();
             EventSystems.EventSystem.current = null;
             Screen.Reset();
-            foreach (Assembly a in s_reloaded) ReloadStatics(a);
-        }
-
-        static void ReloadStatics(Assembly a)
-        {
-            foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters))
-                ReloadType(t);
-            foreach (Type t in a.GetTypes())
-                for (Type b = t.BaseType; b != null; b = b.BaseType)
-                    if (b.IsGenericType && !b.ContainsGenericParameters && b.Assembly == a) ReloadType(b);
-        }
-
-        static void ReloadType(Type t)
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
+            foreach (var (field, value) in s_initialStatics)
+                field.SetValue(null, value is IList list && value.GetType().IsGenericType
+                    ? Activator.CreateInstance(value.GetType(), list) : value);
         }
 
         // ---- objects and components -------------------------------------------------------------

@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static Interlude.Tests.Play;
+
+namespace Interlude.Tests
+{
+    public class MenuTests
+    {
+        [Fact]
+        public void IntroFadesOutHoldsFadesInThenLoadsMenu()
+        {
+            Start();
+            Image screen = Get<Image>("Intro/Canvas/Screen");
+            Engine.Step(40);
+            Assert.InRange(screen.color.a, 0.5f, 0.95f);
+            Engine.Step(70);
+            Assert.True(screen.color.a <= 0f);
+            Engine.Step(70);
+            Assert.True(screen.color.a < 0.5f);
+            Engine.Step(60);
+            Assert.Equal(new[] { "Menu", "Persistent" }, SceneManager.LoadedScenes().Select(s => s.name));
+        }
+
+        [Fact]
+        public void MenuFadesInPlaysMusicAndPanelsOpen()
+        {
+            ToMenu();
+            Assert.True(Get<Image>("Menu/Canvas/Screen").color.a <= 0f);
+            Assert.Contains("Play MenuMusic on Master/Music volume 1.00", Output);
+            Do("hover Menu/Canvas/Menu/Credits");
+            Assert.Contains("Play ButtonPass on Master/UI volume 1.00", Output);
+            Do("click Menu/Canvas/Menu/Credits", "frames 1");
+            Assert.Contains("Play ButtonClick on Master/UI volume 1.00", Output);
+            Assert.False(Find("Menu/Canvas/Menu").activeSelf);
+            Assert.True(Find("Menu/Canvas/Credits").activeSelf);
+            Do("tap Escape", "frames 1");
+            Assert.True(Find("Menu/Canvas/Menu").activeSelf);
+            Assert.False(Find("Menu/Canvas/Credits").activeSelf);
+            Do("axis HJoyLeft 1", "frames 2");
+            Assert.Equal("Play", EventSystem.current.currentSelectedGameObject.name);
+            Do("click Menu/Canvas/Menu/Quit");
+            Assert.True(Application.isQuitting);
+        }
+
+        [Fact]
+        public void PlayFadesOutAndLoadsTheOpening()
+        {
+            ToMenu();
+            Do("click Menu/Canvas/Menu/Play", "frames 60");
+            Assert.Equal(new[] { "Opening", "Persistent" }, SceneManager.LoadedScenes().Select(s => s.name));
+        }
+
+        [Fact]
+        public void LevelSelectPlacesOneButtonPerEntryAndLoadsIt()
+        {
+            ToMenu();
+            Do("click Menu/Canvas/Menu/Levels", "frames 1");
+            var buttons = Find("Menu/Canvas/Levels/Grid").GetComponentsInChildren<Button>();
+            Assert.Equal(new[] { "Level1", "Level2" }, buttons.Select(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+            Assert.Equal(new Vector2(-200, 100), buttons[0].GetComponent<RectTransform>().anchoredPosition);
+            Assert.Equal(new Vector2(0, -300), buttons[1].GetComponent<RectTransform>().anchoredPosition);
+            buttons[1].onClick.Invoke();
+            Engine.Step(60);
+            Assert.True(SceneManager.GetSceneByName("Level2").IsValid());
+            Assert.False(SceneManager.GetSceneByName("Menu").IsValid());
+        }
+
+        [Fact]
+        public void LevelSelectEscapeGoesBack()
+        {
+            ToMenu();
+            Do("click Menu/Canvas/Menu/Levels", "frames 1", "tap Escape", "frames 1");
+            Assert.True(Find("Menu/Canvas/Menu").activeSelf);
+            Assert.False(Find("Menu/Canvas/Levels").activeSelf);
+        }
+    }
+}
