@@ -84,25 +84,35 @@ namespace Example
             return type.Name + " " + string.Join(" ", values);
         }
 
-        /// <summary>A public static method (by name and argument count) or property (read, or set with one argument).</summary>
+        /// <summary>A public static method (by name and arguments), property or field (read, or set with one argument).</summary>
         public static object Call(string target, string[] args)
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), member = target.Substring(dot + 1);
-            Type type = typeof(TheData).Assembly.GetType(typeName) ?? throw new ArgumentException("no type " + typeName);
+            Type type = typeof(TheData).Assembly.GetType(typeName) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + typeName)
+                        ?? throw new ArgumentException("no type " + typeName);
             PropertyInfo prop = type.GetProperty(member, BindingFlags.Static | BindingFlags.Public);
             if (prop != null)
             {
-                if (args.Length == 0) return prop.GetValue(null);
-                prop.SetValue(null, Parse(args[0], prop.PropertyType));
+                if (args.Length == 1) prop.SetValue(null, Parse(args[0], prop.PropertyType));
                 return prop.GetValue(null);
             }
-            MethodInfo method = type.GetMethods(BindingFlags.Static | BindingFlags.Public)
-                .FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length)
-                ?? throw new ArgumentException($"no static {member}({args.Length} args) on {typeName}");
-            ParameterInfo[] ps = method.GetParameters();
-            object result = method.Invoke(null, args.Select((a, i) => Parse(a, ps[i].ParameterType)).ToArray());
-            return method.ReturnType == typeof(void) ? "done" : result;
+            FieldInfo field = type.GetField(member, BindingFlags.Static | BindingFlags.Public);
+            if (field != null)
+            {
+                if (args.Length == 1) field.SetValue(null, Parse(args[0], field.FieldType));
+                return field.GetValue(null);
+            }
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public).Where(m => m.Name == member && m.GetParameters().Length == args.Length))
+            {
+                ParameterInfo[] ps = method.GetParameters();
+                object[] values;
+                try { values = args.Select((a, i) => Parse(a, ps[i].ParameterType)).ToArray(); }
+                catch (FormatException) { continue; }
+                object result = method.Invoke(null, values);
+                return method.ReturnType == typeof(void) ? "done" : result;
+            }
+            throw new ArgumentException($"no static {member}({string.Join(", ", args)}) on {typeName}");
         }
 
         static object Parse(string text, Type type) =>

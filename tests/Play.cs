@@ -38,3 +38,26 @@ namespace Interlude.Tests
         public static string Text(string path) => Get<TMPro.TextMeshProUGUI>(path).text;
     }
 }
+namespace Interlude.Tests
+{
+    public static class Level
+    {
+        /// <summary>Level1 and InGame loaded from the menu's level list, the fade over.</summary>
+        public static void Start()
+        {
+            Play.ToMenu();
+            Play.Do("click Menu/Canvas/Menu/Levels", "frames 1", "click Menu/Canvas/Levels/Grid/LevelButton(Clone)", "frames 90");
+        }
+
+        public static Player.Entity Player => ToolBox.player;
+        public static Vector3 Position => ToolBox.player.transform.position;
+        public static string State => ToolBox.playerController.stateMachine.currentState;
+
+        public static void Teleport(float x, float z, float y = 0)
+        {
+            ToolBox.player.transform.position = new Vector3(x, y, z);
+            ToolBox.player.rb.velocity = Vector3.zero;
+            Engine.Step(5);
+        }
+    }
+}

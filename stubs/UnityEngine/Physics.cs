@@ -137,7 +137,7 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 Bounds b = c.bounds;
-                foreach (RaycastHit h in Physics.Cast(b.center, b.extents, direction, maxDistance, -1, q))
+                foreach (RaycastHit h in Physics.Cast(b.center, b.extents, direction, maxDistance, -1, q, false))
                     if (h.collider.attachedRigidbody != this && (!found || h.distance < hit.distance)) { hit = h; found = true; }
             }
             return found;
@@ -260,15 +260,20 @@ namespace UnityEngine
                     yield return new RaycastHit { collider = c, distance = dist, point = origin + d * dist, normal = n };
         }
 
-        /// <summary>A box of half extents swept along a direction; one that starts overlapping reports distance 0 and point zero.</summary>
-        internal static IEnumerable<RaycastHit> Cast(Vector3 center, Vector3 half, Vector3 direction, float maxDistance, int mask, QueryTriggerInteraction q)
+        /// <summary>A box of half extents swept along a direction; one that starts overlapping reports distance 0 and point zero
+        /// (the single casts, as Unity's, leave those out).</summary>
+        internal static IEnumerable<RaycastHit> Cast(Vector3 center, Vector3 half, Vector3 direction, float maxDistance, int mask, QueryTriggerInteraction q, bool startOverlaps = true)
         {
             Vector3 d = direction.normalized;
             var start = new Bounds(center, half * 2f);
             foreach (Collider c in All(mask, q))
             {
                 Bounds b = c.bounds;
-                if (Overlaps(start, b)) { yield return new RaycastHit { collider = c, distance = 0, point = Vector3.zero, normal = -d }; continue; }
+                if (Overlaps(start, b))
+                {
+                    if (startOverlaps) yield return new RaycastHit { collider = c, distance = 0, point = Vector3.zero, normal = -d };
+                    continue;
+                }
                 var grown = new Bounds(b.center, b.size + half * 2f);
                 if (RayBox(center, d, grown, out float dist, out Vector3 n) && dist <= maxDistance)
                     yield return new RaycastHit { collider = c, distance = dist, point = b.ClosestPoint(center + d * dist), normal = n };
@@ -300,7 +305,7 @@ namespace UnityEngine
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity,
                                       int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            First(Cast(origin, Vector3.one * radius, direction, maxDistance, layerMask, q), out hit);
+            First(Cast(origin, Vector3.one * radius, direction, maxDistance, layerMask, q, false), out hit);
 
         public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation,
                                               float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
