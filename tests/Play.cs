@@ -49,7 +49,7 @@ namespace Interlude.Tests
             Play.Do("click Menu/Canvas/Menu/Levels", "frames 1", "click Menu/Canvas/Levels/Grid/LevelButton(Clone)", "frames 90");
         }
 
-        public static Player.Entity Player => ToolBox.player;
+        public static global::Player.Entity Body => ToolBox.player;
         public static Vector3 Position => ToolBox.player.transform.position;
         public static string State => ToolBox.playerController.stateMachine.currentState;
 

@@ -28,7 +28,7 @@ namespace Example
         public static GameObject PushBox(string name, float x, float y, float z)
         {
             GameObject box = Obj(name, null, x, y, z);
-            box.Add<Rigidbody>("isKinematic", true);
+            box.Add<Rigidbody>("useGravity", false, "mass", 100f, "constraints", RigidbodyConstraints.FreezeRotation);
             box.Add<BoxCollider>("center", new Vector3(0, 1, 0), "size", new Vector3(2, 2, 2));
             box.Add<Boxes2>("m_pushBoxClip", Clip("PushBox", 1f), "m_landBoxClip", Clip("LandBox"));
             return box;

@@ -28,10 +28,12 @@ namespace Cinemachine
 
         public void OnTargetObjectWarped(Transform target, Vector3 positionDelta) { transform.position += positionDelta; }
 
-        internal virtual void UpdatePose()
+        /// <summary>Places the camera and returns the transform that holds its pose.</summary>
+        internal virtual Transform UpdatePose()
         {
             if (m_Follow) transform.position = m_Follow.position;
             if (m_LookAt) transform.LookAt(m_LookAt.position);
+            return transform;
         }
 
         public override string ToString() => $"{GetType().Name} priority={m_Priority} follow={(m_Follow ? m_Follow.name : "-")} lookAt={(m_LookAt ? m_LookAt.name : "-")}";
@@ -43,12 +45,10 @@ namespace Cinemachine
     {
         public Animator m_AnimatedTarget;
 
-        internal override void UpdatePose()
+        internal override Transform UpdatePose()
         {
             CinemachineVirtualCameraBase child = GetComponentsInChildren<CinemachineVirtualCameraBase>().FirstOrDefault(c => c != this);
-            if (child == null) return;
-            child.UpdatePose();
-            transform.SetPositionAndRotation(child.transform.position, child.transform.rotation);
+            return child == null ? transform : child.UpdatePose();
         }
     }
 
@@ -83,15 +83,15 @@ namespace Cinemachine
             foreach (var c in live) if (!s_liveSince.ContainsKey(c)) s_liveSince[c] = ++s_order;
             List<CinemachineVirtualCameraBase> candidates =
                 live.Where(c => c.transform.parent == null || c.transform.parent.GetComponentInParent<CinemachineStateDrivenCamera>() == null).ToList();
-            foreach (var c in candidates) c.UpdatePose();
+            var poses = candidates.ToDictionary(c => c, c => c.UpdatePose());
             CinemachineVirtualCameraBase best = candidates.OrderByDescending(c => c.m_Priority).ThenByDescending(c => s_liveSince[c]).FirstOrDefault();
+            if (best == null) return;
             foreach (CinemachineBrain brain in Object.FindObjectsOfType<CinemachineBrain>())
-                if (brain.enabled) brain.Follow(best);
+                if (brain.enabled) brain.Follow(best, poses[best]);
         }
 
-        void Follow(CinemachineVirtualCameraBase best)
+        void Follow(CinemachineVirtualCameraBase best, Transform pose)
         {
-            if (best == null) return;
             if (!ReferenceEquals(best, ActiveVirtualCamera))
             {
                 if (ActiveVirtualCamera != null && !(ActiveVirtualCamera as Object == null))
@@ -108,12 +108,12 @@ namespace Cinemachine
                 if (ActiveBlend.TimeInBlend >= ActiveBlend.Duration) ActiveBlend = null;
                 else
                 {
-                    transform.SetPositionAndRotation(Vector3.Lerp(ActiveBlend.m_fromPosition, best.transform.position, t),
-                                                     Quaternion.Lerp(ActiveBlend.m_fromRotation, best.transform.rotation, t));
+                    transform.SetPositionAndRotation(Vector3.Lerp(ActiveBlend.m_fromPosition, pose.position, t),
+                                                     Quaternion.Lerp(ActiveBlend.m_fromRotation, pose.rotation, t));
                     return;
                 }
             }
-            transform.SetPositionAndRotation(best.transform.position, best.transform.rotation);
+            transform.SetPositionAndRotation(pose.position, pose.rotation);
         }
 
         public override string ToString() =>

@@ -334,13 +334,14 @@ namespace UnityEngine
                 foreach (Collider mine in rb.Colliders().ToList())
                     foreach (Collider other in All(-1, QueryTriggerInteraction.Ignore).ToList())
                     {
-                        if (other.attachedRigidbody == rb || IsJoined(rb, other)) continue;
+                        Rigidbody body = other.attachedRigidbody;
+                        if (body == rb || IsJoined(rb, other) || (body != null && !body.isKinematic && body.mass < rb.mass)) continue;
                         Bounds a = mine.bounds, b = other.bounds;
                         var grown = new Bounds(a.center, a.size + Vector3.one * 2f * kSkin);
                         if (!Overlaps(grown, b)) continue;
                         Vector3 normal = PushOut(rb, a, b, out float depth);
                         contacts.Add((mine, other));
-                        var contact = new ContactPoint { normal = normal, separation = -depth, point = b.ClosestPoint(a.center), thisCollider = mine, otherCollider = other };
+                        var contact = new ContactPoint { normal = normal, separation = 0f, point = b.ClosestPoint(a.center), thisCollider = mine, otherCollider = other };
                         messages.Add((mine, other, contact));
                     }
 
@@ -382,7 +383,8 @@ namespace UnityEngine
             return v;
         }
 
-        /// <summary>Moves the body out along the shallowest axis and cancels its velocity into that face.</summary>
+        /// <summary>Moves the body out along the shallowest axis and cancels its velocity into that face (it is then touching:
+        /// separation 0). Lighter dynamic bodies do not push a body.</summary>
         static Vector3 PushOut(Rigidbody rb, Bounds a, Bounds b, out float depth)
         {
             int axis = 0; float best = float.PositiveInfinity, sign = 1;
