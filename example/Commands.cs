@@ -90,6 +90,7 @@ namespace Example
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), member = target.Substring(dot + 1);
             Type type = typeof(TheData).Assembly.GetType(typeName) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + typeName)
+                        ?? typeof(Commands).Assembly.GetType("Example." + typeName)
                         ?? throw new ArgumentException("no type " + typeName);
             PropertyInfo prop = type.GetProperty(member, BindingFlags.Static | BindingFlags.Public);
             if (prop != null)

@@ -41,6 +41,10 @@ namespace Example
             Solid("Step", null, -8, 0.1f, 6, new Vector3(4, 0.2f, 4));
             Solid("Wall", null, 14, 0.9f, 6, new Vector3(4, 1.8f, 4));
             Solid("Ledge", null, -20, 2.5f, 6, new Vector3(4, 5, 4));
+            GameObject slab = Obj("GhostSlab", null, 0, 0, -6);
+            slab.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.5f, 0), "size", new Vector3(3, 1, 3));
+            Obj("FX", slab).Add<ParticleSystem>();
+            slab.Add<GhostSlab>();
         }
 
         public static void Level2()
