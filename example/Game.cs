@@ -13,6 +13,7 @@ namespace Example
         {
             Engine.Reset();
             Engine.ReloadOnReset(typeof(TheData).Assembly);
+            Engine.SetExecutionOrder(typeof(CameraController), -100);
             Engine.AddScene("Intro", Scenes.Intro);
             Engine.AddScene("Menu", Scenes.Menu);
             Engine.AddScene("Persistent", Scenes.Persistent);

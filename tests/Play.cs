@@ -53,6 +53,12 @@ namespace Interlude.Tests
         public static Vector3 Position => ToolBox.player.transform.position;
         public static string State => ToolBox.playerController.stateMachine.currentState;
 
+        /// <summary>Runs frames until the cut-scene is over (at most 10 s).</summary>
+        public static void AfterCutScene()
+        {
+            for (int i = 0; i < 600 && (ToolBox.gameIsInCutScene || i < 2); i++) Engine.Step();
+        }
+
         public static void Teleport(float x, float z, float y = 0)
         {
             ToolBox.player.transform.position = new Vector3(x, y, z);

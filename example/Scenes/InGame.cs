@@ -20,7 +20,7 @@ namespace Example
             GameObject camera = Obj("MainCamera", null, 0, 3, -5);
             camera.Add<Camera>();
             camera.Add<CameraController>();
-            camera.Add<CinemachineBrain>();
+            camera.Add<CinemachineBrain>("m_DefaultBlendTime", 1f);
             camera.Add<CameraPostProcess>("m_recordEffect", RecordEffect);
             camera.Add<PostProcessLayer>();
 

@@ -45,6 +45,139 @@ namespace Example
             slab.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.5f, 0), "size", new Vector3(3, 1, 3));
             Obj("FX", slab).Add<ParticleSystem>();
             slab.Add<GhostSlab>();
+            Plates();
+            Lasers();
+            Reloader();
+            Tutorials();
+        }
+
+        /// <summary>One plate of each type, each with a link driving what it drives.</summary>
+        static void Plates()
+        {
+            Slab ultimate = Plate("SlabUltimate", 1, -12, Camera("SlabCamera", -12, 6, 12));
+            Slab state = Plate("SlabState", 2, -4);
+            Slab constant = Plate("SlabConstant", 3, 4);
+            Slab counter = Plate("SlabCounter", 4, 12);
+            Set(counter, "m_ObjCount", 2);
+            Slab syncA = Plate("SlabSyncA", 5, 20), syncB = Plate("SlabSyncB", 5, 26);
+            Set(Set(syncA, "linkedSlab", syncB), "timerSync", 2f);
+            Set(Set(syncB, "linkedSlab", syncA), "timerSync", 2f);
+
+            Door doorUltimate = Door("DoorUltimate", -12, null);
+            Door door = Door("Door", 4, Camera("DoorCamera", 4, 6, 18));
+            GameObject platform = Obj("Platform", null, -4, 0, 24);
+            platform.Add<Rigidbody>("isKinematic", true);
+            platform.Add<BoxCollider>("center", new Vector3(0, -0.25f, 0), "size", new Vector3(3, 0.5f, 3));
+            Obj("CheckPoint", platform, 0, 4, 0);
+            Obj("PlatformEmitter 1", platform).Add<AudioSource>("clip", Clip("PlatformMove", 2f), "loop", true, "outputAudioMixerGroup", null);
+            Platform lift = platform.Add<Platform>("m_speed", 2f);
+            Turret turret = Turret("Turret", 12, 1, 30, 0f);
+            GameObject temporary = Obj("TemporaryCamera", null, 23, 0, 24);
+            ActiveTemporaryCamera shot = temporary.Add<ActiveTemporaryCamera>("Cam", Camera("TemporaryShot", 23, 6, 18));
+
+            Link(ultimate, () => doorUltimate.ChangeState());
+            Link(state, () => lift.ChangeState());
+            Link(constant, () => door.ChangeState());
+            Link(counter, () => turret.ChangeState());
+            Link(null, () => shot.ChangeState(), syncA, syncB);
+        }
+
+        static Slab Plate(string name, int type, float x, Cinemachine.CinemachineVirtualCamera camera = null)
+        {
+            GameObject go = Obj(name, null, x, 0, 16);
+            go.isStatic = true;
+            go.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.5f, 0), "size", new Vector3(3, 1, 3));
+            return go.Add<Slab>("m_type", type, "m_virtualCamera", camera, "m_cameraTime", 1f, "m_slabButton", Obj("Button", go).Add<MeshRenderer>(),
+                "m_clipDown", Clip("SlabDown"), "m_clipUp", Clip("SlabUp"));
+        }
+
+        static void Link(Slab slab, UnityEngine.Events.UnityAction action, params Slab[] more)
+        {
+            var activate = new UnityEngine.Events.UnityEvent();
+            activate.AddListener(action);
+            Link link = Obj((slab ?? more[0]).name + "Link").Add<Link>("IsActivate", activate);
+            foreach (Slab s in more.Length > 0 ? more : new[] { slab })
+                Set(s, "m_listLink", new System.Collections.Generic.List<Link> { link });
+        }
+
+        static Cinemachine.CinemachineVirtualCamera Camera(string name, float x, float y, float z)
+        {
+            GameObject go = Obj(name, null, x, y, z);
+            go.transform.rotation = Quaternion.Euler(30, 0, 0);
+            return go.Add<Cinemachine.CinemachineVirtualCamera>("m_Priority", 0);
+        }
+
+        static Door Door(string name, float x, Cinemachine.CinemachineVirtualCamera camera)
+        {
+            GameObject go = Obj(name, null, x, 0, 24);
+            Solid("Model", go, 0, 2, 0, new Vector3(3, 4, 0.5f));
+            return go.Add<Door>("m_fx", Obj("Fx", go).Add<ParticleSystem>(), "m_fxTop", Obj("FxTop", go).Add<ParticleSystem>(),
+                "m_virtualCamera", camera, "m_openDoorClip", Clip("OpenDoor", 3f), "m_speed", 2f);
+        }
+
+        /// <summary>A turret whose laser prefab holds a LineRenderer and hit-box prefabs with capsule colliders.</summary>
+        static Turret Turret(string name, float x, float y, float z, float yaw)
+        {
+            GameObject prefabs = Obj(name + "Prefabs", active: false);
+            GameObject hitBox = Obj("HitBox", prefabs);
+            hitBox.layer = LayerMask.NameToLayer("Ignore Raycast");
+            hitBox.Add<CapsuleCollider>("isTrigger", true);
+            GameObject laser = Obj("Laser", prefabs);
+            laser.Add<LineRenderer>("enabled", false);
+            laser.Add<Laser>("prefabHitBox", hitBox);
+            GameObject turret = Obj(name, null, x, y, z);
+            turret.transform.rotation = Quaternion.Euler(0, yaw, 0);
+            return turret.Add<Turret>("prefabLaser", laser, "eyesRenderer", turret.Add<MeshRenderer>());
+        }
+
+        static void Lasers()
+        {
+            Turret("LaserTurret", -30, 1, 20, 0);
+            GameObject mirror = Obj("Mirror", null, -30, 1, 30);
+            mirror.tag = "Reflective";
+            mirror.transform.rotation = Quaternion.Euler(0, 45, 0);
+            mirror.Add<BoxCollider>("size", new Vector3(3, 3, 0.5f));
+            GameObject crate = Obj("Crate", null, -36, 0, 23);
+            crate.Add<Rigidbody>("constraints", RigidbodyConstraints.FreezeRotation);
+            crate.Add<BoxCollider>("center", new Vector3(0, 1, 0), "size", new Vector3(2, 2, 2));
+            crate.Add<MeshRenderer>();
+            crate.Add<Boxes>("m_type", 2);
+            crate.Add<BoxesGroundCollider>();
+        }
+
+        static void Reloader()
+        {
+            GameObject box = PushBox("ReloadBox", 30, 0, 10);
+            box.Add<BoxTeleport>("time", 0.5f, "speed", 1f);
+            GameObject reloader = Obj("BoxReloader", null, 30, 0, 2);
+            reloader.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(3, 2, 3));
+            reloader.Add<BoxReloader>("m_virtualCamera", Camera("ReloaderCamera", 30, 6, -4), "m_cameraTime", 1f,
+                "m_toReload", new System.Collections.Generic.List<GameObject> { box });
+        }
+
+        static void Tutorials()
+        {
+            GameObject canvas = Obj("TutoCanvas");
+            GameObject screen = Obj("TutoScreen", canvas);
+            Tmp(screen, "Text", "Press E to grab a box");
+            Zone("Tuto", 30, -12).Add<Tuto>("tutoScreen", screen);
+            Tuto3D first = Tuto3D(canvas, "Tuto3DA", 20, null);
+            Tuto3D(canvas, "Tuto3DB", 12, first);
+        }
+
+        static Tuto3D Tuto3D(GameObject canvas, string name, float x, Tuto3D condition)
+        {
+            GameObject screen = Obj(name + "Screen", canvas);
+            Obj("Image", screen).Add<UnityEngine.UI.Image>();
+            Obj("Arrow", screen).Add<UnityEngine.UI.Image>("color", new Color(1, 1, 1, 0.5f));
+            return Zone(name, x, -12).Add<Tuto3D>("tutoScreen", screen, "conditions", condition == null ? new Tuto3D[0] : new[] { condition });
+        }
+
+        static GameObject Zone(string name, float x, float z)
+        {
+            GameObject go = Obj(name, null, x, 0, z);
+            go.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(3, 2, 3));
+            return go;
         }
 
         public static void Level2()

@@ -177,12 +177,20 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<Type, int> s_executionOrder = new Dictionary<Type, int>();
+
+        /// <summary>The project's script execution order: lower runs first in each phase (default 0, then creation order).</summary>
+        public static void SetExecutionOrder(Type type, int order) => s_executionOrder[type] = order;
+
+        static List<Component> Ordered() =>
+            s_components.OrderBy(c => s_executionOrder.TryGetValue(c.GetType(), out int o) ? o : 0).ToList();
+
         static bool Ready(MonoBehaviour mb) =>
             !mb.m_destroyed && !mb.m_pendingDestroy && mb.enabled && mb.gameObject.activeInHierarchy && mb.m_enabledFrame != frame;
 
         static void Phase(string message)
         {
-            foreach (Component c in s_components.ToList())
+            foreach (Component c in Ordered())
                 if (c is MonoBehaviour mb && mb.m_started && Ready(mb)) Send(mb, message);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics, plain: every collider is its world axis-aligned box; queries test those boxes;
-// bodies get gravity and velocity, are pushed out of solid colliders, and get collision and trigger messages.
+// bodies get gravity and velocity (a kinematic one, that of its MovePosition), are pushed out of solid colliders, and get collision and trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -320,6 +320,7 @@ namespace UnityEngine
             foreach (Rigidbody rb in bodies)
             {
                 if (rb.m_moveRotation.HasValue) rb.transform.rotation = rb.m_moveRotation.Value;
+                if (rb.isKinematic) rb.velocity = rb.m_movePosition.HasValue ? (rb.m_movePosition.Value - rb.position) / dt : Vector3.zero;
                 if (rb.m_movePosition.HasValue) rb.transform.position = rb.m_movePosition.Value;
                 rb.m_movePosition = null; rb.m_moveRotation = null;
                 if (rb.isKinematic) continue;

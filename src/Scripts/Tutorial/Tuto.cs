@@ -20,6 +20,7 @@ public class Tuto : MonoBehaviour
         if (tutoOn)
         {
             tutoScreen.SetActive(true);
+            ToolBox.gameIsInCutScene = true;
             if (TheInput.ActionDown())
             {
                 tutoScreen.SetActive(false);
