@@ -23,12 +23,16 @@ namespace Example
             camera.Add<CinemachineBrain>("m_DefaultBlendTime", 1f);
             camera.Add<CameraPostProcess>("m_recordEffect", RecordEffect);
             camera.Add<PostProcessLayer>();
+            GameObject depth = Obj("DepthCamera");
+            depth.Add<Camera>();
+            depth.Add<DepthCamera>("m_parent", camera.transform, "m_depthMat", new Material("Depth"));
 
             GameObject fsmCamera = Obj("PlayerFSMCamera");
             fsmCamera.Add<CinemachineStateDrivenCamera>();
             fsmCamera.Add<PlayerFSMCamera>();
             GameObject follow = Obj("Follow", fsmCamera);
             follow.Add<CinemachineVirtualCamera>();
+            Obj("BlockCamera", fsmCamera).Add<CinemachineVirtualCamera>().gameObject.Add<CameraBlockBehaviour>();
             follow.Add<CameraFollowBehaviour>("m_animationCurveDistance", new AnimationCurve(new Keyframe(0, 3), new Keyframe(0.5f, 5), new Keyframe(1, 8)));
 
             GameObject player = Obj("Player");
@@ -44,6 +48,7 @@ namespace Example
             entity.GetComponent<Entity>().m_elbowIKShield = Obj("ElbowIK", entity, -0.4f, 1.3f, 0).transform;
             entity.GetComponent<Entity>().m_shoulder = Obj("Shoulder", entity, -0.2f, 1.5f, 0).transform;
 
+            Obj("Tail").Add<Rigidbody>("isKinematic", true).gameObject.Add<tail>("m_root", entity.transform.Find("MainChar/joint_Out_spine_C1_Kitsune"));
             GameObject effects = Obj("Prefabs", active: false);
             GameObject ghost = Obj("Ghost");
             ghost.Add<GhostController>("p_ghostLaunchEffect", Effect(effects, "GhostLaunchEffect"), "p_ghostVanishEffect", Effect(effects, "GhostVanishEffect"),

@@ -8,7 +8,8 @@ namespace Example
     {
         static GameObject Level(int index)
         {
-            Obj("SceneConfig").Add<SceneConfig>("takeMasterOnStart", true, "sceneComposition", new[] { "InGame" });
+            Obj("SceneConfig").Add<SceneConfig>("takeMasterOnStart", true, "scenesToQuery", new[] { "Persistent" },
+                "sceneComposition", new[] { "InGame" }, "scenesNotToCollideWith", new[] { "Menu" });
             Obj("InitLevel").Add<InitLevel>("m_levelIndex", index);
             Solid("Ground", null, 0, -0.5f, 0, new Vector3(80, 1, 80));
             return Obj("PlayerSpawn").Add<PlayerSpawn>().gameObject;
@@ -49,6 +50,41 @@ namespace Example
             Lasers();
             Reloader();
             Tutorials();
+            Elevators();
+            Obj("NextLevelTrigger", null, 30, 0, -30).Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(3, 2, 3))
+                .gameObject.Add<LoadNextLevel>("m_nextLevelName", "Level2");
+            Obj("Music").Add<MusicPlayer>("m_music", Clip("LevelMusic", 120f));
+            Obj("Waterfall", null, -30, 0, -10).Add<AmbiantEmitter>("m_clip", Clip("Waterfall", 5f));
+            Obj("Volume").Add<PostProcessVolumeAssigner>();
+            Obj("EditorMarker").Add<DestroyOnStart>();
+            GameObject fader = Obj("Fader", null, 0, 3, 10);
+            Fadable fadable = fader.Add<Fadable>("s_spr", fader.Add<SpriteRenderer>(), "m_fadeTime", 1f);
+            var onStart = new UnityEngine.Events.UnityEvent();
+            onStart.AddListener(fadable.Begin);
+            Obj("CameraEvent").Add<CameraEvent>("m_camEvent", onStart);
+            GameObject ice = Obj("IceBox", null, 24, 0, -20);
+            ice.Add<Rigidbody>("isKinematic", true);
+            ice.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(4, 2, 4));
+            ice.Add<Boxes1>("m_floorCollider", Solid("Floor", ice, 0, 0.05f, 0, new Vector3(2, 0.1f, 2)).GetComponent<BoxCollider>(),
+                "m_ceilCollider", Solid("Ceil", ice, 0, 1.95f, 0, new Vector3(2, 0.1f, 2)).GetComponent<BoxCollider>(),
+                "m_glue", new PhysicMaterial("Glue"), "m_ice", new PhysicMaterial("Ice"));
+        }
+
+        /// <summary>The spawn elevator (its platform rises at the start), the exit one (to Level2) and its camera.</summary>
+        static void Elevators()
+        {
+            GameObject spawn = Obj("SpawnElevator", null, -30, 0, -20);
+            GameObject platform = Obj("Platform", spawn);
+            platform.Add<Rigidbody>("isKinematic", true);
+            platform.Add<BoxCollider>("center", new Vector3(0, -0.25f, 0), "size", new Vector3(3, 0.5f, 3));
+            Obj("CheckPoint", platform, 0, 3, 0);
+            Obj("PlatformEmitter 1", platform).Add<AudioSource>("clip", Clip("ElevatorMove", 2f), "loop", true, "outputAudioMixerGroup", TheAudioMixer.FindGroup("Action/Secondary"));
+            platform.Add<Platform>("m_defaultActivation", false, "m_speed", 1f);
+            spawn.Add<Elevator>("m_fct", Elevator.ElevatorFunction.Spawn, "m_platformElevatingClip", Clip("Elevating", 10f));
+            GameObject exit = Obj("ExitElevator", null, 0, 0, -30);
+            exit.Add<Elevator>("m_fct", Elevator.ElevatorFunction.Exit, "m_nextLevelName", "Level2", "movingDoor", Obj("Door", exit));
+            Obj("Light", exit, 0, 3, 0).Add<MeshRenderer>().gameObject.Add<AnimMaterialScript>();
+            Camera("ElevatorCamera", 0, 5, -22).gameObject.Add<CameraElevator>();
         }
 
         /// <summary>One plate of each type, each with a link driving what it drives.</summary>
@@ -69,13 +105,13 @@ namespace Example
             platform.Add<Rigidbody>("isKinematic", true);
             platform.Add<BoxCollider>("center", new Vector3(0, -0.25f, 0), "size", new Vector3(3, 0.5f, 3));
             Obj("CheckPoint", platform, 0, 4, 0);
-            Obj("PlatformEmitter 1", platform).Add<AudioSource>("clip", Clip("PlatformMove", 2f), "loop", true, "outputAudioMixerGroup", null);
+            Obj("PlatformEmitter 1", platform).Add<AudioSource>("clip", Clip("PlatformMove", 2f), "loop", true, "outputAudioMixerGroup", TheAudioMixer.FindGroup("Action/Secondary"));
             Platform lift = platform.Add<Platform>("m_speed", 2f);
             Turret turret = Turret("Turret", 12, 1, 30, 0f);
             GameObject temporary = Obj("TemporaryCamera", null, 23, 0, 24);
             ActiveTemporaryCamera shot = temporary.Add<ActiveTemporaryCamera>("Cam", Camera("TemporaryShot", 23, 6, 18));
 
-            Link(ultimate, () => doorUltimate.ChangeState());
+            Link(ultimate, () => { doorUltimate.ChangeState(); ToolBox.player.sign.Show(2f); });
             Link(state, () => lift.ChangeState());
             Link(constant, () => door.ChangeState());
             Link(counter, () => turret.ChangeState());
@@ -182,9 +218,22 @@ namespace Example
 
         public static void Level2()
         {
-            Level(2);
+            Level(2).transform.position = new Vector3(5, 0, 5);
+            Obj("Wind", null, 0, 0, 10).Add<AmbiantEmitter>("m_clip", Clip("Wind", 5f));
         }
 
-        public static void Prototype() { }
+        /// <summary>The prototype controller on a body above a floor; O and P load build scenes 0 and 1.</summary>
+        public static void Prototype()
+        {
+            Solid("Floor", null, 0, -0.5f, 0, new Vector3(40, 1, 40));
+            GameObject body = Obj("Body", null, 0, 1, 0);
+            body.Add<Rigidbody>("useGravity", false, "constraints", RigidbodyConstraints.FreezeRotation);
+            body.Add<CapsuleCollider>("center", new Vector3(0, 1, 0));
+            body.Add<PlayerController>();
+            Obj("SceneExcluder").Add<SceneExcluder>("sceneNames", new[] { "Menu" });
+        }
+
+        /// <summary>Sets a trigger of the player's state machine (the host's part: nothing in the scripts sets "Block").</summary>
+        public static void PlayerTrigger(string name) => ToolBox.playerController.stateMachine.SetTrigger(name);
     }
 }

@@ -15,6 +15,18 @@ namespace Example
             Obj("SceneConfig").Add<SceneConfig>("takeMasterOnStart", true);
             Obj("EventSystem").Add<EventSystem>();
             Obj("Music").Add<MusicPlayer>("m_music", Clip("MenuMusic", 120f));
+            GameObject home = Obj("Home", null, 0, 0, 5);
+            home.Add<Animator>();
+            home.Add<Player.HomeController>("List_Anim", new List<Player.AnimData>
+            {
+                Set(Set(Set(new Player.AnimData(), "name", Player.NameAnim.Dance), "timesStart", 5f), "duration", 2f),
+                Set(Set(Set(new Player.AnimData(), "name", Player.NameAnim.Taunt), "timesStart", 10f), "duration", 1f),
+            });
+            HomePlayerController dolly = Obj("HomeDolly", null, 0, 2, -5).Add<Cinemachine.CinemachineDollyCart>().gameObject.Add<HomePlayerController>();
+            var onStart = new UnityEngine.Events.UnityEvent();
+            onStart.AddListener(() => dolly.SetSpeedDolly(0.5f));
+            onStart.AddListener(() => dolly.SetLookAt(home.transform));
+            Obj("CameraEvent").Add<CameraEvent>("m_camEvent", onStart);
             GameObject prefabs = Obj("Prefabs", active: false);
             GameObject levelButton = Obj("LevelButton", prefabs);
             levelButton.Add<RectTransform>();
