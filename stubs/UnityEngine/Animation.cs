@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         internal string m_name;
         public int shortNameHash => m_name == null ? 0 : Animator.StringToHash(m_name);
-        public int fullPathHash => shortNameHash;
-        public bool IsName(string name) => m_name == name;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -86,7 +84,6 @@ namespace UnityEngine
         public bool GetBool(string name) => m_bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) => m_floats[name] = value;
         public float GetFloat(string name) => m_floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetInteger(string name, int value) => m_floats[name] = value;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { m_name = m_state };
         /// <summary>Transitions are instant: there is never a next state.</summary>

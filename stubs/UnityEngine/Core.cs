@@ -17,7 +17,6 @@ namespace UnityEngine
         [NonSerialized] string m_name = "";
 
         public virtual string name { get { return m_name; } set { m_name = value; } }
-        public int GetInstanceID() => m_id;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
@@ -28,20 +27,17 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object o) => Engine.Destroy(o);
-        public static void Destroy(Object o, float t) => Engine.Destroy(o);
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
             if (go != null) SceneManager.MoveToDontDestroy(go.transform.root.gameObject);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Instantiate(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Engine.Instantiate(original, parent, true, position, rotation);
 
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents().Where(c => c.gameObject.activeInHierarchy).OfType<T>().ToArray();
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     }
 
     public class ScriptableObject : Object { }
@@ -156,8 +152,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine c) { if (c != null) c.m_stopped = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public static void print(object o) => Debug.Log(o);
     }
 
     public sealed class Coroutine
@@ -205,7 +199,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Print(message?.ToString());
-        public static void LogWarning(object message) => Engine.Print("Warning: " + message);
         public static void LogError(object message) => Engine.Print("Error: " + message);
     }
 
@@ -237,7 +230,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => frameTime;
         public static float time => s_time;
         public static float unscaledTime => s_unscaledTime;
-        public static int frameCount => Engine.frame;
         internal static void Reset() { s_time = s_unscaledTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; s_inFixed = false; }
     }
 
@@ -245,6 +237,5 @@ namespace UnityEngine
     {
         static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "ignoreCollider", "", "", "", "Ghost" };
         public static int NameToLayer(string name) => Array.IndexOf(s_names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_names.Length ? s_names[layer] : "";
     }
 }

@@ -149,8 +149,6 @@ namespace UnityEngine
             return s_methods[(type, name)] = m;
         }
 
-        public static bool HasMessage(Component c, string name) => FindMessage(c.GetType(), name) != null;
-
         internal static void Send(Component c, string name, params object[] args)
         {
             MethodInfo m = FindMessage(c.GetType(), name);
@@ -251,11 +249,6 @@ namespace UnityEngine
             s_coroutines.Add(c);
             Advance(c);
             return c;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in s_coroutines) if (c.m_owner == owner) c.m_stopped = true;
         }
 
         static void Advance(Coroutine c)

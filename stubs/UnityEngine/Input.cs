@@ -54,11 +54,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_held.Contains(key) || s_down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
         public static bool anyKeyDown => s_down.Count > 0;
-        public static bool anyKey => s_held.Count > 0;
 
         public static float GetAxis(string name) => s_frameAxes.TryGetValue(name, out float v) ? v : 0f;
         public static float GetAxisRaw(string name) => GetAxis(name);
-        public static bool GetButton(string name) => GetAxis(name) != 0f;
         public static bool GetButtonDown(string name) =>
             GetAxis(name) != 0f && (!s_previousAxes.TryGetValue(name, out float p) || p == 0f);
 
@@ -67,7 +65,5 @@ namespace UnityEngine
             s_held.Clear(); s_pressed.Clear(); s_down.Clear();
             s_axes.Clear(); s_frameAxes.Clear();
         }
-
-        public static IEnumerable<string> HeldAxes() => s_axes.Where(a => a.Value != 0).Select(a => a.Key + "=" + a.Value);
     }
 }

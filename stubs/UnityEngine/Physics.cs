@@ -23,11 +23,6 @@ namespace UnityEngine
         public PhysicMaterial(string name) { this.name = name; }
     }
 
-    public sealed class Mesh : Object
-    {
-        public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
-    }
-
     public class Collider : Component
     {
         public bool enabled = true;
@@ -67,13 +62,6 @@ namespace UnityEngine
         internal override Bounds LocalBox => new Bounds(center, size);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2f);
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
@@ -94,8 +82,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public bool convex;
-        public Mesh sharedMesh;
-        internal override Bounds LocalBox => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
     }
 
     public sealed class Rigidbody : Component

@@ -29,7 +29,6 @@ namespace UnityEngine
         public float GetFloat(string n) => m_floats.TryGetValue(n, out float v) ? v : 0f;
         public void EnableKeyword(string k) => m_keywords.Add(k);
         public void DisableKeyword(string k) => m_keywords.Remove(k);
-        public bool IsKeywordEnabled(string k) => m_keywords.Contains(k);
         public void SetTextureOffset(string n, Vector2 v) => m_offsets[n] = v;
         public Vector2 GetTextureOffset(string n) => m_offsets.TryGetValue(n, out Vector2 v) ? v : Vector2.zero;
         public override string ToString() =>
@@ -53,7 +52,6 @@ namespace UnityEngine
             }
             set { sharedMaterials = new[] { value }; m_instanced = true; }
         }
-        public Material sharedMaterial { get { return sharedMaterials.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
         public Material[] materials { get { return sharedMaterials.ToArray(); } set { sharedMaterials = value.ToArray(); } }
         public override string ToString() => $"{GetType().Name} enabled={enabled} materials=[{string.Join("; ", sharedMaterials.Select(m => m?.ToString()))}]";
     }
@@ -94,7 +92,6 @@ namespace UnityEngine
     {
         public DepthTextureMode depthTextureMode;
         public RenderTexture targetTexture;
-        public float fieldOfView = 60f;
         public override string ToString() => $"Camera enabled={enabled}";
     }
 

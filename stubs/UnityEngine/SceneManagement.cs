@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool allowSceneActivation = true;
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
-        public int priority;
         public event Action<AsyncOperation> completed;
         internal void Complete()
         {
@@ -53,7 +52,6 @@ namespace UnityEngine.SceneManagement
             int h = m_handle;
             return Engine.LiveObjects().Where(g => g.m_scene == h && g.transform.parent == null).ToArray();
         }
-        public int rootCount => GetRootGameObjects().Length;
         public static bool operator ==(Scene a, Scene b) => a.m_handle == b.m_handle;
         public static bool operator !=(Scene a, Scene b) => a.m_handle != b.m_handle;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -95,7 +93,6 @@ namespace UnityEngine.SceneManagement
         internal static int SceneForNewObject() => s_building.Count > 0 ? s_building.Peek().handle : s_active?.handle ?? 0;
 
         public static int sceneCount => s_loaded.Count;
-        public static int sceneCountInBuildSettings => s_buildList.Count;
         public static Scene GetSceneAt(int i) => new Scene(s_loaded[i].handle);
         public static Scene GetActiveScene() => new Scene(s_active?.handle ?? 0);
         public static bool SetActiveScene(Scene scene)
