@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -30,12 +31,15 @@ namespace Example
                     case "release": Input.Release(Key(rest)); break;
                     case "tap": Input.Press(Key(rest)); Input.Release(Key(rest)); break;
                     case "axis": Input.SetAxis(allButLast, float.Parse(last, Invariant)); break;
-                    case "click": Find(rest).GetComponent<Button>().onClick.Invoke(); break;
+                    case "click": Point(rest, go => go.GetComponent<Button>().onClick.Invoke()); break;
                     case "hover":
-                        foreach (IPointerEnterHandler h in Find(rest).GetComponents<IPointerEnterHandler>())
-                            h.OnPointerEnter(new PointerEventData(EventSystem.current));
+                        Point(rest, go =>
+                        {
+                            foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>())
+                                h.OnPointerEnter(new PointerEventData(EventSystem.current));
+                        });
                         break;
-                    case "slide": Find(allButLast).GetComponent<Slider>().value = float.Parse(last, Invariant); break;
+                    case "slide": Point(allButLast, go => go.GetComponent<Slider>().value = float.Parse(last, Invariant)); break;
                     case "show": Engine.Print(Show(Find(rest))); break;
                     case "scenes": Engine.Print(string.Join(", ", SceneManager.LoadedScenes().Select(s => s.name))); break;
                     case "call": Engine.Print("=> " + Call(words[1], words.Skip(2).ToArray())); break;
@@ -51,22 +55,37 @@ namespace Example
 
         static KeyCode Key(string name) => Enum.Parse<KeyCode>(name, true);
 
-        /// <summary>Scene/Root/Child..., inactive objects included.</summary>
+        /// <summary>The pointer acts on the object at that path inside the next frame, as the EventSystem does.</summary>
+        static void Point(string path, Action<GameObject> act)
+        {
+            GameObject go = Find(path);
+            EventSystem.Point(go, path, () => act(go));
+            Engine.Step();
+        }
+
+        /// <summary>Scene/Root/Child..., inactive objects included; Name[N] is the N-th (from 0) of the same-named siblings.</summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Split('/');
             Scene scene = SceneManager.GetSceneByName(parts[0]);
             if (!scene.IsValid()) throw new ArgumentException("no loaded scene " + parts[0]);
-            GameObject root = scene.GetRootGameObjects().FirstOrDefault(g => g.name == parts[1]) ?? throw new ArgumentException("no object " + path);
-            if (parts.Length == 2) return root;
-            Transform t = root.transform.Find(string.Join("/", parts.Skip(2)));
-            return t != null ? t.gameObject : throw new ArgumentException("no object " + path);
+            var level = scene.GetRootGameObjects().Select(g => g.transform);
+            Transform t = null;
+            foreach (string part in parts.Skip(1))
+            {
+                Match m = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+                string name = m.Success ? m.Groups[1].Value : part;
+                t = level.Where(c => c.name == name).ElementAtOrDefault(m.Success ? int.Parse(m.Groups[2].Value) : 0);
+                if (t is null) throw new ArgumentException("no object " + path);
+                level = t.Cast<Transform>();
+            }
+            return t is null ? throw new ArgumentException("no object " + path) : t.gameObject;
         }
 
-        /// <summary>Active or not, world position, then each component on one line.</summary>
+        /// <summary>Active or not, world position and rotation, then each component on one line.</summary>
         public static string Show(GameObject go)
         {
-            string text = $"{go.name} active={go.activeInHierarchy} position={go.transform.position}";
+            string text = $"{go.name} active={go.activeInHierarchy} position={go.transform.position} rotation={go.transform.rotation.eulerAngles}";
             foreach (Component c in go.GetComponents<Component>().Where(c => c != go.transform || c is RectTransform))
                 text += "\n  " + (c.GetType().Assembly == typeof(GameObject).Assembly ? c.ToString() : Describe(c));
             return text;
@@ -109,7 +128,7 @@ namespace Example
                 ParameterInfo[] ps = method.GetParameters();
                 object[] values;
                 try { values = args.Select((a, i) => Parse(a, ps[i].ParameterType)).ToArray(); }
-                catch (FormatException) { continue; }
+                catch (SystemException) { continue; }
                 object result = method.Invoke(null, values);
                 return method.ReturnType == typeof(void) ? "done" : result;
             }

@@ -63,8 +63,7 @@ namespace Interlude.Tests
             Assert.Equal(new[] { "Level1", "Level2" }, buttons.Select(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
             Assert.Equal(new Vector2(-200, 100), buttons[0].GetComponent<RectTransform>().anchoredPosition);
             Assert.Equal(new Vector2(0, -300), buttons[1].GetComponent<RectTransform>().anchoredPosition);
-            buttons[1].onClick.Invoke();
-            Engine.Step(60);
+            Do("click Menu/Canvas/Levels/Grid/LevelButton(Clone)[1]", "frames 60");
             Assert.True(SceneManager.GetSceneByName("Level2").IsValid());
             Assert.False(SceneManager.GetSceneByName("Menu").IsValid());
         }

@@ -53,10 +53,10 @@ namespace Interlude.Tests
         public static Vector3 Position => ToolBox.player.transform.position;
         public static string State => ToolBox.playerController.stateMachine.currentState;
 
-        /// <summary>Runs frames until the cut-scene is over (at most 10 s).</summary>
+        /// <summary>Runs frames until the cut-scene is over for two frames running (at most 10 s).</summary>
         public static void AfterCutScene()
         {
-            for (int i = 0; i < 600 && (ToolBox.gameIsInCutScene || i < 2); i++) Engine.Step();
+            for (int i = 0, over = 0; i < 600 && over < 2; i++, over = ToolBox.gameIsInCutScene ? 0 : over + 1) Engine.Step();
         }
 
         public static void Teleport(float x, float z, float y = 0)

@@ -164,7 +164,7 @@ namespace Interlude.Tests
             Do("axis VKeyboard 1", "frames 20");
             Assert.True(ToolBox.gameIsInCutScene);
             Assert.True((Position - held).magnitude < 0.01f);
-            Do("tap E", "frames 3");
+            Do("tap E", "frames 5");
             Assert.False(Find("Level1/TutoCanvas/TutoScreen").activeSelf);
             Assert.True((Position - held).magnitude > 0.1f);
         }

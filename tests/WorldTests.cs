@@ -91,9 +91,10 @@ namespace Interlude.Tests
         public void ASceneConfigUnloadsItsSceneWhenAListedSceneLoads()
         {
             Level.Start();
-            Do("call TheScenes.Add Menu");
+            Do("call TheScenes.Add Menu", "frames 1");
             Assert.DoesNotContain("Level1", Loaded);
             Assert.DoesNotContain("InGame", Loaded);
+            Assert.DoesNotContain(Output, l => l.StartsWith("error") || l.StartsWith("Exception"));
         }
 
         [Fact]
@@ -103,12 +104,12 @@ namespace Interlude.Tests
             TheScenes.EnsureExistance("Persistent");
             Assert.Equal(1, Output.Count(l => l == "Scene loaded: Persistent"));
             AsyncOperation op = TheScenes.LoadMasterAsync("Opening");
-            Assert.DoesNotContain("Menu", Loaded);
             Assert.False(op.isDone);
             Do("frames 1");
             Assert.True(op.isDone);
+            Assert.DoesNotContain("Menu", Loaded);
             Assert.Equal("Opening", TheScenes.master.name);
-            TheScenes.EnsureInexistance("Opening");
+            Do("call TheScenes.EnsureInexistance Opening", "frames 1");
             Assert.Equal(new[] { "Persistent" }, Loaded);
         }
 
@@ -155,6 +156,8 @@ namespace Interlude.Tests
             Do("call Scenes.PlayerTrigger Block", "frames 1");
             Assert.Equal("Block", State);
             Assert.True(Body.shield.gameObject.activeSelf);
+            Do("frames 1");
+            Assert.Equal(Find("InGame/PlayerFSMCamera/BlockCamera").transform.position, ToolBox.camera.transform.position);
             Vector3 facing = Body.transform.forward;
             Do("axis Mouse X 1", "frames 5", "axis Mouse X 0");
             Assert.True(Vector3.Angle(facing, Body.transform.forward) > 5f);

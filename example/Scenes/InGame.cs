@@ -28,11 +28,13 @@ namespace Example
             depth.Add<DepthCamera>("m_parent", camera.transform, "m_depthMat", new Material("Depth"));
 
             GameObject fsmCamera = Obj("PlayerFSMCamera");
-            fsmCamera.Add<CinemachineStateDrivenCamera>();
+            CinemachineStateDrivenCamera stateDriven = fsmCamera.Add<CinemachineStateDrivenCamera>();
             fsmCamera.Add<PlayerFSMCamera>();
             GameObject follow = Obj("Follow", fsmCamera);
             follow.Add<CinemachineVirtualCamera>();
-            Obj("BlockCamera", fsmCamera).Add<CinemachineVirtualCamera>().gameObject.Add<CameraBlockBehaviour>();
+            CinemachineVirtualCamera block = Obj("BlockCamera", fsmCamera).Add<CinemachineVirtualCamera>();
+            block.gameObject.Add<CameraBlockBehaviour>();
+            stateDriven.m_Instructions = new[] { new CinemachineStateDrivenCamera.Instruction { m_FullHash = Animator.StringToHash("Block"), m_VirtualCamera = block } };
             follow.Add<CameraFollowBehaviour>("m_animationCurveDistance", new AnimationCurve(new Keyframe(0, 3), new Keyframe(0.5f, 5), new Keyframe(1, 8)));
 
             GameObject player = Obj("Player");

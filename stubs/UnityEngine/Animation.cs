@@ -52,7 +52,6 @@ namespace UnityEngine
         readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         readonly Dictionary<string, StateMachineBehaviour[]> m_behaviours = new Dictionary<string, StateMachineBehaviour[]>();
         string m_state;
-        public readonly Dictionary<string, object> ik = new Dictionary<string, object>();
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -89,12 +88,13 @@ namespace UnityEngine
         /// <summary>Transitions are instant: there is never a next state.</summary>
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => new AnimatorStateInfo();
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 p) => ik[goal + ".position"] = p;
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion r) => ik[goal + ".rotation"] = r;
-        public void SetIKPositionWeight(AvatarIKGoal goal, float w) => ik[goal + ".positionWeight"] = w;
-        public void SetIKRotationWeight(AvatarIKGoal goal, float w) => ik[goal + ".rotationWeight"] = w;
-        public void SetIKHintPosition(AvatarIKHint hint, Vector3 p) => ik[hint + ".position"] = p;
-        public void SetIKHintPositionWeight(AvatarIKHint hint, float w) => ik[hint + ".positionWeight"] = w;
+        /// <summary>IK poses a skeleton that nothing draws here.</summary>
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion r) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float w) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float w) { }
+        public void SetIKHintPosition(AvatarIKHint hint, Vector3 p) { }
+        public void SetIKHintPositionWeight(AvatarIKHint hint, float w) { }
 
         void Enter(string state)
         {

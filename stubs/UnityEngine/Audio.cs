@@ -19,7 +19,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public AudioMixerGroup outputAudioMixerGroup;
-        public float volume = 1f;
+        float m_volume = 1f;
+        /// <summary>Kept within 0..1.</summary>
+        public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
         public bool loop;
         public bool spatialize;
         public float spatialBlend;

@@ -1,5 +1,6 @@
 // Stand-in for the Cinemachine package, plain: a virtual camera sits on its Follow target and looks at its LookAt
-// target; a state-driven camera takes its first child camera's place; the brain's object takes the enabled camera of
+// target; a state-driven camera takes the place of the child camera that its instructions give for its animated
+// target's state, else of its first child; the brain's object takes the enabled camera of
 // highest Priority (the latest enabled wins a tie), moving there over a blend and standing exactly on it after.
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,6 @@ namespace Cinemachine
     {
         string Name { get; }
         int Priority { get; set; }
-        GameObject VirtualCameraGameObject { get; }
         void OnTargetObjectWarped(Transform target, Vector3 positionDelta);
     }
 
@@ -24,7 +24,6 @@ namespace Cinemachine
         public int Priority { get { return m_Priority; } set { m_Priority = value; } }
         public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
         public Transform LookAt { get { return m_LookAt; } set { m_LookAt = value; } }
-        public GameObject VirtualCameraGameObject => gameObject;
 
         public void OnTargetObjectWarped(Transform target, Vector3 positionDelta) { transform.position += positionDelta; }
 
@@ -43,18 +42,29 @@ namespace Cinemachine
 
     public class CinemachineStateDrivenCamera : CinemachineVirtualCameraBase
     {
-        public Animator m_AnimatedTarget;
+        /// <summary>Set in the scene: the child camera for the animated target's state (its name's hash).</summary>
+        [System.Serializable]
+        public struct Instruction
+        {
+            public int m_FullHash;
+            public CinemachineVirtualCameraBase m_VirtualCamera;
+        }
 
+        public Animator m_AnimatedTarget;
+        public Instruction[] m_Instructions = new Instruction[0];
+
+        /// <summary>The instruction's camera for the target's current state, else the first child camera.</summary>
         internal override Transform UpdatePose()
         {
-            CinemachineVirtualCameraBase child = GetComponentsInChildren<CinemachineVirtualCameraBase>().FirstOrDefault(c => c != this);
+            int state = m_AnimatedTarget ? m_AnimatedTarget.GetCurrentAnimatorStateInfo(0).shortNameHash : 0;
+            CinemachineVirtualCameraBase child = m_Instructions.FirstOrDefault(i => i.m_FullHash == state && i.m_VirtualCamera).m_VirtualCamera
+                ?? GetComponentsInChildren<CinemachineVirtualCameraBase>().FirstOrDefault(c => c != this);
             return child == null ? transform : child.UpdatePose();
         }
     }
 
     public class CinemachineBlend
     {
-        public ICinemachineCamera CamB { get; internal set; }
         public float Duration { get; internal set; }
         public float TimeInBlend { get; internal set; }
         internal Vector3 m_fromPosition;
@@ -65,6 +75,7 @@ namespace Cinemachine
     {
         public float m_DefaultBlendTime = 2f;
         public ICinemachineCamera ActiveVirtualCamera { get; private set; }
+        string m_live;
         public CinemachineBlend ActiveBlend { get; private set; }
 
         static int s_order;
@@ -92,10 +103,11 @@ namespace Cinemachine
 
         void Follow(CinemachineVirtualCameraBase best, Transform pose)
         {
+            m_live = pose.name;
             if (!ReferenceEquals(best, ActiveVirtualCamera))
             {
                 if (ActiveVirtualCamera != null && !(ActiveVirtualCamera as Object == null))
-                    ActiveBlend = new CinemachineBlend { CamB = best, Duration = m_DefaultBlendTime, m_fromPosition = transform.position, m_fromRotation = transform.rotation };
+                    ActiveBlend = new CinemachineBlend { Duration = m_DefaultBlendTime, m_fromPosition = transform.position, m_fromRotation = transform.rotation };
                 else
                     ActiveBlend = null;
                 ActiveVirtualCamera = best;
@@ -117,7 +129,7 @@ namespace Cinemachine
         }
 
         public override string ToString() =>
-            $"CinemachineBrain active={ActiveVirtualCamera?.Name ?? "-"} blending={(ActiveBlend != null ? "yes" : "no")}";
+            $"CinemachineBrain active={ActiveVirtualCamera?.Name ?? "-"} live={m_live ?? "-"} blending={(ActiveBlend != null ? "yes" : "no")}";
     }
 
     public class CinemachineDollyCart : MonoBehaviour

@@ -26,8 +26,6 @@ namespace UnityEngine
         public static int frame { get; private set; }
         /// <summary>Where Debug.Log, scene loads and played clips print.</summary>
         public static Action<string> output = Console.WriteLine;
-        /// <summary>Exceptions the scripts threw inside a message or coroutine (printed, and kept for tests).</summary>
-        public static readonly List<Exception> exceptions = new List<Exception>();
 
         public static void Print(string line) => output(line);
 
@@ -61,7 +59,6 @@ namespace UnityEngine
             s_inStep = false;
             s_fixedAccumulator = 0;
             frame = 0;
-            exceptions.Clear();
             Application.isQuitting = false;
             Time.Reset();
             Random.Reset();
@@ -69,7 +66,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Physics.Reset();
             Cinemachine.CinemachineBrain.Reset();
-            EventSystems.EventSystem.current = null;
+            EventSystems.EventSystem.Reset();
             Screen.Reset();
             foreach (var (field, value) in s_initialStatics)
                 field.SetValue(null, value is IList list && value.GetType().IsGenericType
@@ -169,7 +166,6 @@ namespace UnityEngine
             catch (Exception e)
             {
                 if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                exceptions.Add(e);
                 string at = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
                 Print($"Exception in {where?.GetType().Name}.{what}: {e.GetType().Name}: {e.Message} {at}");
             }
@@ -183,13 +179,30 @@ namespace UnityEngine
         static List<Component> Ordered() =>
             s_components.OrderBy(c => s_executionOrder.TryGetValue(c.GetType(), out int o) ? o : 0).ToList();
 
-        static bool Ready(MonoBehaviour mb) =>
-            !mb.m_destroyed && !mb.m_pendingDestroy && mb.enabled && mb.gameObject.activeInHierarchy && mb.m_enabledFrame != frame;
+        static bool Ready(MonoBehaviour mb, bool enabledThisFrame = false) =>
+            !mb.m_destroyed && !mb.m_pendingDestroy && mb.enabled && mb.gameObject.activeInHierarchy && (enabledThisFrame || mb.m_enabledFrame != frame);
 
         static void Phase(string message)
         {
             foreach (Component c in Ordered())
                 if (c is MonoBehaviour mb && mb.m_started && Ready(mb)) Send(mb, message);
+        }
+
+        /// <summary>Pending Starts; with enabledThisFrame, also those of scripts enabled in this frame, until none is left.</summary>
+        internal static void RunStarts(bool enabledThisFrame)
+        {
+            bool more = true;
+            while (more)
+            {
+                more = false;
+                foreach (Component c in s_components.ToList())
+                    if (c is MonoBehaviour mb && !mb.m_started && mb.m_awoken && Ready(mb, enabledThisFrame))
+                    {
+                        mb.m_started = true;
+                        more = enabledThisFrame;
+                        Send(mb, "Start");
+                    }
+            }
         }
 
         // ---- the frame --------------------------------------------------------------------------
@@ -203,13 +216,7 @@ namespace UnityEngine
             Time.s_unscaledTime += Time.frameTime;
 
             SceneManager.UpdateOperations();
-
-            foreach (Component c in s_components.ToList())
-                if (c is MonoBehaviour mb && !mb.m_started && mb.m_awoken && Ready(mb))
-                {
-                    mb.m_started = true;
-                    Send(mb, "Start");
-                }
+            RunStarts(false);
 
             s_fixedAccumulator += Time.frameTime * Time.timeScale;
             while (Time.timeScale > 0 && s_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
@@ -222,6 +229,7 @@ namespace UnityEngine
             }
 
             Input.NextFrame();
+            EventSystems.EventSystem.Process();
             Phase("Update");
             RunCoroutines(false);
             Animator.UpdateAll();

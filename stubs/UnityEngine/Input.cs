@@ -6,13 +6,8 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, LeftControl,
-        Mouse0, Mouse1, Mouse2,
-        Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
-        Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9,
+        Tab, Escape, Space, A, E, F, O, P, R, Mouse1,
+        Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button4, Joystick1Button5, Joystick1Button7, Joystick1Button9,
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -31,11 +26,13 @@ namespace UnityEngine
         static Dictionary<string, float> s_axes = new Dictionary<string, float>();
         static Dictionary<string, float> s_previousAxes = new Dictionary<string, float>();
         static Dictionary<string, float> s_frameAxes = new Dictionary<string, float>();
+        static bool s_zeroed;
 
         internal static void Reset()
         {
             s_held.Clear(); s_pressed.Clear(); s_down.Clear();
             s_axes.Clear(); s_previousAxes.Clear(); s_frameAxes.Clear();
+            s_zeroed = false;
         }
 
         /// <summary>The key goes down (GetKeyDown holds through the next frame) and stays down.</summary>
@@ -45,13 +42,14 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
+            s_zeroed = false;
             s_down = s_pressed;
             s_pressed = new HashSet<KeyCode>();
             s_previousAxes = s_frameAxes;
             s_frameAxes = new Dictionary<string, float>(s_axes);
         }
 
-        public static bool GetKey(KeyCode key) => s_held.Contains(key) || s_down.Contains(key);
+        public static bool GetKey(KeyCode key) => (s_held.Contains(key) && !s_zeroed) || s_down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
         public static bool anyKeyDown => s_down.Count > 0;
 
@@ -60,10 +58,12 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) =>
             GetAxis(name) != 0f && (!s_previousAxes.TryGetValue(name, out float p) || p == 0f);
 
+        /// <summary>Keys and axes read 0 for the rest of this frame; what is still held counts again from the next.</summary>
         public static void ResetInputAxes()
         {
-            s_held.Clear(); s_pressed.Clear(); s_down.Clear();
-            s_axes.Clear(); s_frameAxes.Clear();
+            s_zeroed = true;
+            s_pressed.Clear(); s_down.Clear();
+            s_frameAxes.Clear();
         }
     }
 }

@@ -52,7 +52,7 @@ namespace UnityEngine
 
         public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
         internal bool Live => !m_destroyed && enabled && gameObject.activeInHierarchy;
-        public override string ToString() => $"{GetType().Name} enabled={enabled} trigger={isTrigger} bounds=({bounds})";
+        public override string ToString() => $"{GetType().Name} enabled={enabled} trigger={isTrigger} bounds=({bounds}) material={(material ? material.name : "none")}";
     }
 
     public class BoxCollider : Collider
@@ -158,8 +158,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public float separation { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -327,7 +325,7 @@ namespace UnityEngine
                         if (!Overlaps(grown, b)) continue;
                         Vector3 normal = PushOut(rb, a, b, out float depth);
                         contacts.Add((mine, other));
-                        var contact = new ContactPoint { normal = normal, separation = 0f, point = b.ClosestPoint(a.center), thisCollider = mine, otherCollider = other };
+                        var contact = new ContactPoint { normal = normal, separation = 0f, point = b.ClosestPoint(a.center) };
                         messages.Add((mine, other, contact));
                     }
 
@@ -343,7 +341,7 @@ namespace UnityEngine
             {
                 string msg = s_contacts.Contains((self, other)) ? "OnCollisionStay" : "OnCollisionEnter";
                 Engine.SendToObject(self.attachedRigidbody.gameObject, msg, new Collision { collider = other, contacts = new[] { contact } });
-                var back = new ContactPoint { normal = -contact.normal, separation = contact.separation, point = contact.point, thisCollider = other, otherCollider = self };
+                var back = new ContactPoint { normal = -contact.normal, separation = contact.separation, point = contact.point };
                 GameObject target = other.attachedRigidbody != null ? other.attachedRigidbody.gameObject : other.gameObject;
                 Engine.SendToObject(target, msg, new Collision { collider = self, contacts = new[] { back } });
             }

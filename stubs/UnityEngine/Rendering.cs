@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
+    public enum DepthTextureMode { None = 0, Depth = 1 }
     public enum RenderTextureFormat { ARGB32, Depth }
     public enum LineAlignment { View, TransformZ }
 
@@ -84,7 +84,8 @@ namespace UnityEngine
 
     public sealed class RenderTexture : Object
     {
-        public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) => new RenderTexture();
+        public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) =>
+            new RenderTexture { name = $"{width}x{height} {format}" };
         public static void ReleaseTemporary(RenderTexture t) { }
     }
 
@@ -92,7 +93,8 @@ namespace UnityEngine
     {
         public DepthTextureMode depthTextureMode;
         public RenderTexture targetTexture;
-        public override string ToString() => $"Camera enabled={enabled}";
+        public override string ToString() =>
+            $"Camera enabled={enabled} depthTextureMode={depthTextureMode} target={(targetTexture ? targetTexture.name : "none")}";
     }
 
     public static class Graphics

@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are built in code by the host (Engine.AddScene) and loaded here.
+// An async unload destroys the scene when it completes: the next frame, or before a later load, which waits for it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,7 @@ namespace UnityEngine
         internal int m_frame;
         internal int m_buildIndex = -1;
         internal SceneManagement.LoadSceneMode m_mode;
+        internal SceneManagement.SceneData m_unload;
         public bool allowSceneActivation = true;
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
@@ -117,6 +119,8 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError($"Scene '{asked}' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
+            foreach (AsyncOperation op in s_operations.Where(o => o.m_unload != null).ToList())
+                Finish(op);
             if (mode == LoadSceneMode.Single)
                 foreach (SceneData d in s_loaded.ToList()) Unload(d);
             var data = new SceneData { handle = s_nextHandle++, name = s_buildList[index].name, buildIndex = index, loaded = true };
@@ -164,8 +168,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene to unload is invalid");
                 return null;
             }
-            Unload(Data(scene.handle));
-            var op = new AsyncOperation { m_frame = Engine.frame, progress = 0.9f };
+            var op = new AsyncOperation { m_frame = Engine.frame, m_unload = Data(scene.handle), progress = 0.9f };
             s_operations.Add(op);
             return op;
         }
@@ -176,12 +179,15 @@ namespace UnityEngine.SceneManagement
         internal static void UpdateOperations()
         {
             foreach (AsyncOperation op in s_operations.ToList())
-            {
-                if (op.m_frame >= Engine.frame || !op.allowSceneActivation) continue;
-                s_operations.Remove(op);
-                if (op.m_buildIndex >= 0) Load(op.m_buildIndex, op.m_mode, "");
-                op.Complete();
-            }
+                if (op.m_frame < Engine.frame && op.allowSceneActivation && s_operations.Contains(op)) Finish(op);
+        }
+
+        static void Finish(AsyncOperation op)
+        {
+            s_operations.Remove(op);
+            if (op.m_unload != null) Unload(op.m_unload);
+            if (op.m_buildIndex >= 0) Load(op.m_buildIndex, op.m_mode, "");
+            op.Complete();
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)

@@ -78,15 +78,13 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : Events.UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0f;
-        public float maxValue = 1f;
         float m_value;
         public float value
         {
             get { return m_value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v == m_value) return;
                 m_value = v;
                 onValueChanged.Invoke(v);
@@ -108,11 +106,34 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : MonoBehaviour
     {
+        static readonly List<(GameObject target, string path, Action act)> s_pointer = new List<(GameObject, string, Action)>();
+
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         void Awake() { current = this; }
+
+        /// <summary>The host's pointer: acts on the target in the next frame, after the Start of every script enabled before it,
+        /// if the target is active in the hierarchy.</summary>
+        public static void Point(GameObject target, string path, Action act) => s_pointer.Add((target, path, act));
+
+        internal static void Reset()
+        {
+            current = null;
+            s_pointer.Clear();
+        }
+
+        internal static void Process()
+        {
+            if (s_pointer.Count > 0) Engine.RunStarts(true);
+            var pending = new List<(GameObject target, string path, Action act)>(s_pointer);
+            s_pointer.Clear();
+            foreach (var (target, path, act) in pending)
+                if (!current) Engine.Print("no EventSystem: the pointer reaches nothing");
+                else if (!target || !target.activeInHierarchy) Engine.Print(path + " is not active: the pointer can't reach it");
+                else Engine.Guard(current, "pointer", act);
+        }
         public override string ToString() => $"EventSystem selected={(currentSelectedGameObject ? currentSelectedGameObject.name : "none")}";
     }
 }
