@@ -11,17 +11,27 @@ namespace Interlude.Tests
     {
         static string[] Loaded => SceneManager.LoadedScenes().Select(s => s.name).ToArray();
 
+        static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+
         [Fact]
-        public void TheExitElevatorFadesToLevel2WithItsInGameAndSpawn()
+        public void TheExitElevatorFadesToLevel2WhoseSpawnElevatorCarriesThePlayerUpThenCloses()
         {
             Level.Start();
             Teleport(0, -28);
             Do("frames 70");
             Assert.Equal(new[] { "Level2", "Persistent", "InGame" }, Loaded);
             Assert.Equal(1, Output.Count(l => l == "Scene unloaded: InGame"));
-            Do("frames 5");
-            Assert.True((new Vector3(5, 0, 5) - Position).magnitude < 0.01f);
             Assert.Equal(2, TheData.UnlockedLevel);
+            Assert.True(new Vector2(Position.x, Position.z).magnitude < 0.01f);
+            Elevator spawn = ToolBox.spawnElevator;
+            Do("frames 480");
+            Assert.Equal(21f, Position.y, 1);
+            Assert.False(Field<bool>(spawn, "m_isSpawnElevatorClosed"));
+            Do("axis VKeyboard 1", "frames 90", "axis VKeyboard 0", "frames 5");
+            Assert.True(Field<bool>(spawn, "m_isSpawnElevatorClosed"));
+            Do("frames 300");
+            Assert.False(Field<AudioSource>(spawn, "m_audioSource").isPlaying);
         }
 
         [Fact]
@@ -31,20 +41,6 @@ namespace Interlude.Tests
             Teleport(30, -30);
             Do("frames 70");
             Assert.Equal(new[] { "Level2", "Persistent", "InGame" }, Loaded);
-        }
-
-        [Fact]
-        public void TheSpawnPlatformRisesAndItsSoundFades()
-        {
-            Level.Start();
-            Assert.Contains("Play Elevating on Master/Action volume 1.00", Output);
-            AudioSource sound = ToolBox.spawnElevator.GetComponents<AudioSource>().FirstOrDefault()
-                                ?? Object.FindObjectsOfType<AudioSource>().First(s => s.clip.name == "Elevating");
-            Do("frames 180");
-            Assert.Equal(3f, ToolBox.spawnElevator.Platform.transform.position.y, 1);
-            float volume = sound.volume;
-            Do("frames 60");
-            Assert.True(sound.volume < volume);
         }
 
         [Fact]

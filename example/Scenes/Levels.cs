@@ -70,17 +70,23 @@ namespace Example
                 "m_glue", new PhysicMaterial("Glue"), "m_ice", new PhysicMaterial("Ice"));
         }
 
-        /// <summary>The spawn elevator (its platform rises at the start), the exit one (to Level2) and its camera.</summary>
-        static void Elevators()
+        /// <summary>A spawn elevator: its platform rises that high at the start, its sound lasts that long.</summary>
+        static void SpawnElevator(float x, float z, float rise, float speed, float soundTime)
         {
-            GameObject spawn = Obj("SpawnElevator", null, -30, 0, -20);
+            GameObject spawn = Obj("SpawnElevator", null, x, 0, z);
             GameObject platform = Obj("Platform", spawn);
             platform.Add<Rigidbody>("isKinematic", true);
             platform.Add<BoxCollider>("center", new Vector3(0, -0.25f, 0), "size", new Vector3(3, 0.5f, 3));
-            Obj("CheckPoint", platform, 0, 3, 0);
+            Obj("CheckPoint", platform, 0, rise, 0);
             Obj("PlatformEmitter 1", platform).Add<AudioSource>("clip", Clip("ElevatorMove", 2f), "loop", true, "outputAudioMixerGroup", TheAudioMixer.FindGroup("Action/Secondary"));
-            platform.Add<Platform>("m_defaultActivation", false, "m_speed", 1f);
-            spawn.Add<Elevator>("m_fct", Elevator.ElevatorFunction.Spawn, "m_platformElevatingClip", Clip("Elevating", 10f));
+            platform.Add<Platform>("m_defaultActivation", false, "m_speed", speed);
+            spawn.Add<Elevator>("m_fct", Elevator.ElevatorFunction.Spawn, "m_platformElevatingClip", Clip("Elevating", soundTime));
+        }
+
+        /// <summary>The spawn elevator (its platform rises at the start), the exit one (to Level2) and its camera.</summary>
+        static void Elevators()
+        {
+            SpawnElevator(-30, -20, 3f, 1f, 10f);
             GameObject exit = Obj("ExitElevator", null, 0, 0, -30);
             exit.Add<Elevator>("m_fct", Elevator.ElevatorFunction.Exit, "m_nextLevelName", "Level2", "movingDoor", Obj("Door", exit));
             Obj("Light", exit, 0, 3, 0).Add<MeshRenderer>().gameObject.Add<AnimMaterialScript>();
@@ -216,9 +222,13 @@ namespace Example
             return go;
         }
 
+        /// <summary>The player arrives on the spawn elevator's platform, rides it up 21 and walks forward onto the landing,
+        /// into the box where the elevator closes.</summary>
         public static void Level2()
         {
-            Level(2).transform.position = new Vector3(5, 0, 5);
+            Level(2);
+            SpawnElevator(0, 0, 21f, 3f, 30f);
+            Solid("Landing", null, 0, 20.5f, 9, new Vector3(8, 1, 14));
             Obj("Wind", null, 0, 0, 10).Add<AmbiantEmitter>("m_clip", Clip("Wind", 5f));
         }
 
