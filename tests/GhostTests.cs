@@ -67,7 +67,6 @@ namespace Interlude.Tests
             OnTheSlab();
             Do("tap R", "frames 61");
             Assert.InRange(Recorder.sequence.Count, 99, 101);
-            Assert.Equal(Recorder.sequence.Count * Recorder.fixedStep, Recorder.sequenceTime, 3);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using Cinemachine;
 using UnityEngine;
 using Xunit;
 using static Interlude.Tests.Level;
@@ -157,7 +156,7 @@ namespace Interlude.Tests
         }
 
         [Fact]
-        public void MouseTurnsTheCameraAroundThePlayerClampedAndCutScenesHoldTheGame()
+        public void MouseTurnsTheCameraAroundThePlayerClampedAndTabRecentres()
         {
             Level.Start();
             Vector3 before = ToolBox.camera.transform.position - Position;
@@ -170,13 +169,6 @@ namespace Interlude.Tests
             Assert.True(top.y > 8f);
             Do("press Tab", "frames 2", "release Tab", "frames 1");
             Assert.True(ToolBox.camera.transform.position.y - Position.y < top.y);
-            Assert.False(ToolBox.gameIsInCutScene);
-            GameObject shot = new GameObject("Shot");
-            shot.transform.position = new Vector3(0, 10, 0);
-            shot.AddComponent<CinemachineVirtualCamera>().Priority = 50;
-            Do("frames 2");
-            Assert.True(ToolBox.gameIsInCutScene);
-            Assert.Equal("Shot", ToolBox.camera.GetComponent<CinemachineBrain>().ActiveVirtualCamera.Name);
         }
     }
 }

@@ -15,14 +15,13 @@ namespace Interlude.Tests
         {
             Start();
             Image screen = Get<Image>("Intro/Canvas/Screen");
-            Engine.Step(40);
-            Assert.InRange(screen.color.a, 0.5f, 0.95f);
-            Engine.Step(70);
-            Assert.True(screen.color.a <= 0f);
-            Engine.Step(70);
-            Assert.True(screen.color.a < 0.5f);
-            Engine.Step(60);
-            Assert.Equal(new[] { "Menu", "Persistent" }, SceneManager.LoadedScenes().Select(s => s.name));
+            var alphas = new System.Collections.Generic.List<float>();
+            for (int i = 0; i < 600 && SceneManager.GetSceneByName("Intro").IsValid(); i++, Engine.Step()) alphas.Add(screen.color.a);
+            int black = alphas.FindIndex(a => a <= 0f);
+            Assert.Contains(alphas.Take(black), a => a > 0.1f && a < 0.9f);
+            Assert.InRange(alphas.Skip(black).TakeWhile(a => a <= 0f).Count(), 55, 65);
+            Assert.True(alphas.Last() >= 0.99f);
+            Assert.Equal(new[] { "Menu", "Persistent" }, SceneManager.LoadedScenes().Select(s => s.name).OrderBy(n => n));
         }
 
         [Fact]

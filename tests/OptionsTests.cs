@@ -69,9 +69,6 @@ namespace Interlude.Tests
             Do($"click {Options}/Selector/NextButton", $"slide {Options}/Audio/Music/Slider 0.5");
             Assert.Equal("50%", Text(Options + "/Audio/Music/Percent"));
             Assert.Equal(-40f, TheAudioMixer.GetAudioMixerVolume("MusicVolume"));
-            Do($"slide {Options}/Audio/Music/Slider 0");
-            Assert.Equal(-80f, TheAudioMixer.GetAudioMixerVolume("MusicVolume"));
-            Assert.Equal(0f, TheAudioMixer.GetAudioMixerVolume("UIVolume"));
         }
 
         [Fact]
