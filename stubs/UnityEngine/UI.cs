@@ -130,10 +130,10 @@ namespace UnityEngine.EventSystems
             var pending = new List<(GameObject target, string path, Action act)>(s_pointer);
             s_pointer.Clear();
             foreach (var (target, path, act) in pending)
-                if (!current) Engine.Print("no EventSystem: the pointer reaches nothing");
-                else if (!target || !target.activeInHierarchy) Engine.Print(path + " is not active: the pointer can't reach it");
+                if (!target || !target.activeInHierarchy) Engine.Print(path + " is not active: the pointer can't reach it");
                 else Engine.Guard(current, "pointer", act);
         }
+
         public override string ToString() => $"EventSystem selected={(currentSelectedGameObject ? currentSelectedGameObject.name : "none")}";
     }
 }
