@@ -65,6 +65,18 @@ namespace Interlude.Tests
             Do("frames 20");
             Assert.Equal(0.2f, Position.y, 2);
             Assert.Equal("Move", State);
+
+            Example.Scenes.Solid("Step2", null, -8, 0.35f, 6.5f, new Vector3(4, 0.3f, 3));
+            Teleport(-8, 2);
+            float longest = 0f;
+            for (int i = 0; i < 30; i++)
+            {
+                Vector3 before = Position;
+                Engine.Step();
+                longest = System.Math.Max(longest, (Position - before).magnitude);
+            }
+            Assert.Equal(0.5f, Position.y, 2);
+            Assert.True(longest < 0.3f);
         }
 
         [Fact]

@@ -45,6 +45,17 @@ namespace Interlude.Tests
             Assert.False(On("SlabState"));
             Do("frames 150");
             Assert.Equal(0f, At("Level1/Platform").y, 1);
+
+            Slab slab = Get<Slab>("Level1/SlabState");
+            CinemachineVirtualCamera shot = Get<CinemachineVirtualCamera>("Level1/SlabCamera");
+            Example.Build.Set(Example.Build.Set(slab, "m_virtualCamera", shot), "m_everyTime", true);
+            for (int i = 0; i < 3; i++) { Teleport(-4, 10); Teleport(-4, 16); AfterCutScene(); }
+            Assert.True(On("SlabState"));
+            int held = 0;
+            for (int i = 0; i < 3; i++) { Teleport(-4, 10); Teleport(-4, 16); }
+            for (int i = 0; i < 300; i++, Engine.Step())
+                if ((ToolBox.camera.transform.position - shot.transform.position).sqrMagnitude < 1e-3f) held++;
+            Assert.True(held > 50);
         }
 
         [Fact]
@@ -136,10 +147,29 @@ namespace Interlude.Tests
         }
 
         [Fact]
+        public void TheCrateTurnsBackWhenTheBeamSwitchesOffOrIsBlocked()
+        {
+            Level.Start();
+            Boxes crate = Get<Boxes>("Level1/Crate");
+            Example.Build.Set(Example.Build.Set(crate, "m_destroyingTime", 10f), "m_destroyTime", 10f);
+            LineRenderer beam = Find("Level1/LaserTurret/Laser(Clone)").GetComponent<LineRenderer>();
+            Color Shade() => crate.GetComponent<Renderer>().material.color;
+            void Until(System.Func<bool> done) { for (int n = 0; !done() && n < 300; n++) Engine.Step(); }
+            for (int i = 0; i < 3; i++) { Until(() => beam.enabled); Until(() => !beam.enabled); }
+            Assert.Equal(Color.white, Shade());
+            Until(() => Shade() == Color.red);
+            Assert.True(beam.enabled);
+            Find("Level1/Box").transform.position = new Vector3(-33, 0, 26.5f);
+            Do("frames 2");
+            Assert.Equal(Color.white, Shade());
+        }
+
+        [Fact]
         public void ReloaderSendsItsMovedBoxBackAfterItsCameraShot()
         {
             Level.Start();
             GameObject box = Find("Level1/ReloadBox");
+            Example.Build.Set(Get<BoxReloader>("Level1/BoxReloader"), "m_everyTime", true);
             box.transform.position = new Vector3(34, 0, 12);
             Teleport(30, 0);
             Assert.Equal("Press E or X Button", Text("InGame/GameCanvas/Game/InfoText"));
@@ -152,6 +182,11 @@ namespace Interlude.Tests
             Do("frames 60");
             Assert.True((box.transform.position - new Vector3(30, 0, 10)).magnitude < 0.01f);
             Assert.Equal(1f, box.transform.localScale.x);
+            box.transform.position = new Vector3(34, 0, 12);
+            Do("tap E", "frames 30");
+            AfterCutScene();
+            Do("frames 60");
+            Assert.True((box.transform.position - new Vector3(30, 0, 10)).magnitude < 0.01f);
         }
 
         [Fact]

@@ -23,6 +23,7 @@ namespace Interlude.Tests
             Assert.Equal(new[] { "Level2", "Persistent", "InGame" }, Loaded);
             Assert.Equal(1, Output.Count(l => l == "Scene unloaded: InGame"));
             Assert.Equal(2, TheData.UnlockedLevel);
+            Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "Waterfall");
             Assert.True(new Vector2(Position.x, Position.z).magnitude < 0.01f);
             Elevator spawn = ToolBox.spawnElevator;
             Do("frames 480");
@@ -67,11 +68,13 @@ namespace Interlude.Tests
             Assert.Equal("LevelMusic", TheSounds.music.clip.name);
             Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.outputAudioMixerGroup?.path == "Master/Music");
             Do("frames 400");
-            Assert.True(Object.FindObjectsOfType<AudioSource>().Single(s => s.clip.name == "Waterfall").isPlaying);
+            AudioSource waterfall = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip.name == "Waterfall");
+            Assert.True(waterfall.isPlaying);
+            Assert.Equal(Find("Level1/Waterfall").transform.position, waterfall.transform.position);
         }
 
         [Fact]
-        public void FadeOutStopsTheSourceAndRestoresItsVolume()
+        public void FadesTakeTheirTimeAndFadeOutStopsTheSourceAndRestoresItsVolume()
         {
             Level.Start();
             AudioSource music = TheSounds.music;
@@ -80,6 +83,11 @@ namespace Interlude.Tests
             Assert.InRange(music.volume, 0.4f, 0.6f);
             Do("frames 20");
             Assert.False(music.isPlaying);
+            Assert.Equal(1f, music.volume);
+            ToolBox.camera.StartCoroutine(TheSounds.FadeIn(music, 0.5f));
+            Do("frames 15");
+            Assert.InRange(music.volume, 0.4f, 0.6f);
+            Do("frames 20");
             Assert.Equal(1f, music.volume);
         }
 
@@ -135,6 +143,16 @@ namespace Interlude.Tests
         }
 
         [Fact]
+        public void HomeIdleAnimationsEndAndGoOnWithFramesLongerThanTheirWindow()
+        {
+            ToMenu();
+            Time.timeScale = 1.4f;
+            Do("frames 400");
+            Animator home = Find("Menu/Home").GetComponent<Animator>();
+            Assert.True(home.GetBool("Dance") && home.GetBool("Base") && home.GetBool("Taunt"));
+        }
+
+        [Fact]
         public void ASignHidesAfterItsTime()
         {
             Level.Start();
@@ -179,6 +197,15 @@ namespace Interlude.Tests
             Assert.True(body.GetComponent<Rigidbody>().velocity.y < 1f);
             Do("axis Jump 0", "frames 60");
             Assert.Equal(0f, body.position.y, 2);
+            body.position = new Vector3(0, 20, 5);
+            Do("frames 30");
+            Assert.InRange(body.GetComponent<Rigidbody>().velocity.y, -16f, -14f);
+            Do("frames 60");
+            Time.timeScale = 0.5f;
+            Vector3 facing = body.forward;
+            Do("axis Horizontal 1", "frames 9", "axis Horizontal 0");
+            Assert.InRange(Vector3.Angle(facing, body.forward), 44f, 46f);
+            Time.timeScale = 1f;
             Do("tap P", "frames 1");
             Assert.Contains("Menu", Loaded);
             Do("call TheScenes.Load Prototype Single", "frames 2", "tap O", "frames 1");

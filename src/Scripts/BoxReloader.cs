@@ -103,6 +103,8 @@ public class BoxReloader : MonoBehaviour, IInteractable
             {
                 ToolBox.gameIsInCutScene = true;
                 m_isCutScene = true;
+                m_camHasReached = false;
+                m_cameraCurrentTime = 0f;
                 m_virtualCamera.Priority = 50;
                 m_oneTime = false;
                 return;

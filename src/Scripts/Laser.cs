@@ -144,7 +144,12 @@ public class Laser : MonoBehaviour
                     m_laserable.OutLaser();
                 }
             }
-            m_laserable = iLaserable;
+            else if (!hit.collider.CompareTag("Reflective") && m_laserable != null && !m_laserable.Equals(null))
+            {
+                m_laserable.OutLaser();
+            }
+            if (iLaserable != null || !hit.collider.CompareTag("Reflective"))
+                m_laserable = iLaserable;
 
 
             if (hit.collider.CompareTag("Reflective") && idx < s_lineRenderer.positionCount - 2)
@@ -187,6 +192,11 @@ public class Laser : MonoBehaviour
     public void Desactivate()
     {
         m_isActive = false;
+        if (m_laserable != null && !m_laserable.Equals(null))
+        {
+            m_laserable.OutLaser();
+            m_laserable = null;
+        }
         foreach (var collider in p_cCollider)
         {
             collider.enabled = false;

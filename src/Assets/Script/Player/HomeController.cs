@@ -34,7 +34,7 @@ namespace Player
             {
                 foreach (AnimData anim in List_Anim)
                 {
-                    if (time <= anim.timesStart + 0.01f && time >= anim.timesStart - 0.01f)
+                    if (time - Time.deltaTime < anim.timesStart - 0.01f && time >= anim.timesStart - 0.01f)
                     {
                         current = anim;
                         switch (anim.name)
@@ -76,7 +76,7 @@ namespace Player
                     }
                 }
             }
-            else if (time <= current.duration + current.timesStart + 0.01f && time >= current.duration + current.timesStart - 0.01f)
+            else if (time >= current.duration + current.timesStart - 0.01f)
             {
                 s_animator.SetTrigger("Base");
                 current = null;

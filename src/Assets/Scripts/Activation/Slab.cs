@@ -96,6 +96,7 @@ public class Slab : MonoBehaviour
             if (m_virtualCamera && (m_oneTime || m_everyTime))
             {
                 m_camHasReached = false;
+                m_cameraCurrentTime = 0.0f;
                 ToolBox.gameIsInCutScene = true;
                 m_isCutScene = true;
                 m_virtualCamera.Priority = 50;

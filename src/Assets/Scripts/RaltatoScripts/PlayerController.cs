@@ -9,7 +9,7 @@ public class PlayerController : MonoBehaviour
     float moveSpeed = 10f;
 
     [SerializeField]
-    float rotationSpeed = 10f;
+    float rotationSpeed = 600f;
 
     float globalGravity = -9.81f;
     [SerializeField]
@@ -39,10 +39,10 @@ public class PlayerController : MonoBehaviour
         }
         rb.velocity = vel;
 
-        transform.Rotate(Vector3.up * Input.GetAxis("Horizontal") * rotationSpeed);
+        transform.Rotate(Vector3.up * Input.GetAxis("Horizontal") * rotationSpeed * Time.deltaTime);
 
         var gravity = Vector3.up * globalGravity * gravityScale;
-        rb.AddForce(gravity, ForceMode.Acceleration);
+        rb.AddForce(gravity * Time.deltaTime, ForceMode.VelocityChange);
         
     }
 

@@ -11,7 +11,9 @@ public class AmbiantEmitter : MonoBehaviour
 
     void Start()
     {
-        m_audioSource = TheSounds.AddSource(m_clip, "Ambiant");
+        m_audioSource = gameObject.AddComponent<AudioSource>();
+        m_audioSource.clip = m_clip;
+        m_audioSource.outputAudioMixerGroup = TheAudioMixer.FindGroup("Ambiant");
         m_audioSource.loop = true;
         m_audioSource.spatialize = true;
         m_audioSource.spatialBlend = 1.0f;

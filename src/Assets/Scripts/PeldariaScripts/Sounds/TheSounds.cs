@@ -47,7 +47,7 @@ public class TheSounds : Singleton<TheSounds>
     }
     public static System.Collections.IEnumerator FadeIn(AudioSource source, float fadeTime)
     {
-        float startVolume = 0.1f;
+        float startVolume = 1.0f;
         source.volume = 0.0f;
         while (source.volume < 1.0f)
         {

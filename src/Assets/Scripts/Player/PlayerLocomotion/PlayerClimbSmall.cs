@@ -157,6 +157,7 @@ public class PlayerClimbSmall : StateMachineBehaviour
                     m_param = s_physic.Param_Climb;
                     m_step = 1;
                     m_timeMax = (m_param.posFinal - m_param.posInit).magnitude / TheData.SpeedMove;
+                    m_time = m_timeMax;
                 }
                 else
                 {
