@@ -162,6 +162,13 @@ namespace Interlude.Tests
             Find("Level1/Box").transform.position = new Vector3(-33, 0, 26.5f);
             Do("frames 2");
             Assert.Equal(Color.white, Shade());
+            Find("Level1/Box").transform.position = new Vector3(-33, 0, 40);
+            Until(() => Shade() == Color.red);
+            beam.positionCount = 3;
+            Find("Level1/Box").tag = "Reflective";
+            Find("Level1/Box").transform.position = new Vector3(-33, 0, 26.5f);
+            Do("frames 2");
+            Assert.Equal(Color.white, Shade());
         }
 
         [Fact]

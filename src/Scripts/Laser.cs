@@ -144,11 +144,11 @@ public class Laser : MonoBehaviour
                     m_laserable.OutLaser();
                 }
             }
-            else if (!hit.collider.CompareTag("Reflective") && m_laserable != null && !m_laserable.Equals(null))
+            else if (!(hit.collider.CompareTag("Reflective") && idx < s_lineRenderer.positionCount - 2) && m_laserable != null && !m_laserable.Equals(null))
             {
                 m_laserable.OutLaser();
             }
-            if (iLaserable != null || !hit.collider.CompareTag("Reflective"))
+            if (iLaserable != null || !(hit.collider.CompareTag("Reflective") && idx < s_lineRenderer.positionCount - 2))
                 m_laserable = iLaserable;
 
 
