@@ -45,7 +45,7 @@ public class BoxTeleport : MonoBehaviour
         }
         else if(m_state == State.BeginTp)
         {
-            UpdatedBegin();
+            UpdateBegin();
         }
         else if(m_state == State.EndTp)
         {
@@ -62,7 +62,7 @@ public class BoxTeleport : MonoBehaviour
         m_step = 0;
     }
 
-    void UpdatedBegin()
+    void UpdateBegin()
     {
         float angle = speed * m_step * m_step * 360f;
         transform.rotation = Quaternion.AngleAxis(angle, transform.up);

@@ -67,7 +67,7 @@ public class Door : MonoBehaviour, IActivable
             return;
         
         bool hasReach = false;
-        bool destinationIsOrigin = false;
+        bool canMove = false;
         Vector3 vect = Vector3.zero;
 
         m_destination = GetDestination();
@@ -83,14 +83,14 @@ public class Door : MonoBehaviour, IActivable
                 vect = m_destination - m_model.transform.localPosition;
 
                 hasReach = vect.magnitude < 0.1f;
-                destinationIsOrigin = true;
+                canMove = true;
             }
         }
         else
         {
             vect = m_destination - m_model.transform.localPosition;
             hasReach = vect.magnitude < 0.1f;
-            destinationIsOrigin = true;
+            canMove = true;
         }
 
         if (!hasReach)
@@ -101,7 +101,7 @@ public class Door : MonoBehaviour, IActivable
                 {
                     if(m_isCutScene)
                     {
-                        if(destinationIsOrigin)
+                        if(canMove)
                         {
                             m_fx.Play();
                             m_hasPlayFx = true;
@@ -117,7 +117,7 @@ public class Door : MonoBehaviour, IActivable
                 {
                     if(m_isCutScene)
                     {
-                        if(destinationIsOrigin)
+                        if(canMove)
                         {
                             m_fxTop.Play();
                             m_hasPlayFx = true;
@@ -130,7 +130,7 @@ public class Door : MonoBehaviour, IActivable
                     }
                 }
             }
-            if(destinationIsOrigin)
+            if(canMove)
                 m_model.localPosition = Vector3.MoveTowards(m_model.localPosition, m_destination, m_speed * Time.deltaTime);
         }
         else
@@ -161,7 +161,7 @@ public class Door : MonoBehaviour, IActivable
         }
     }
 
-    private void PlaySound(Vector3 offSet)
+    private void PlaySound(Vector3 destination)
     {
         if (m_audioSource.isPlaying)
         {
@@ -170,7 +170,7 @@ public class Door : MonoBehaviour, IActivable
             StopCoroutine(m_coroutine);
         }
         m_audioSource.Play();
-        float time = (offSet - m_model.transform.localPosition).magnitude/ m_speed;
+        float time = (destination - m_model.transform.localPosition).magnitude/ m_speed;
         m_coroutine = StartCoroutine(TheSounds.FadeOut(m_audioSource, time));
     }
 

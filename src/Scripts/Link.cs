@@ -6,17 +6,17 @@ public class Link : MonoBehaviour
     [SerializeField]
     private UnityEvent IsActivate;
     
-    private int m_link;
+    private int m_linkCount;
 
     public void AddLink()
     {
-        m_link++;
+        m_linkCount++;
     }
 
     public void Decrement()
     {
-        m_link--;
-        if(m_link == 0)
+        m_linkCount--;
+        if(m_linkCount == 0)
         {
             IsActivate.Invoke();
         }
@@ -24,10 +24,10 @@ public class Link : MonoBehaviour
 
     public void Increment()
     {
-        if(m_link == 0)
+        if(m_linkCount == 0)
         {
             IsActivate.Invoke();
         }
-        m_link++;
+        m_linkCount++;
     }
 }

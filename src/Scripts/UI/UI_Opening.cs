@@ -30,7 +30,7 @@ public class UI_Opening : MonoBehaviour
         StartCoroutine(FillText(0));
     }
 
-    IEnumerator FillText(int _type)
+    IEnumerator FillText(int _page)
     {
         /* Widget Text */
         int index = 0;
@@ -38,7 +38,7 @@ public class UI_Opening : MonoBehaviour
         m_input.enabled = false;
 
         string opening;
-        switch (_type)
+        switch (_page)
         {
             case (0):
                 opening = opening0;
@@ -72,9 +72,9 @@ public class UI_Opening : MonoBehaviour
 
         yield return new WaitUntil(() => anyK);
         anyK = false;
-        if(_type < 2)
+        if(_page < 2)
         {
-            StartCoroutine(FillText(_type+1));
+            StartCoroutine(FillText(_page+1));
         }
         else
             StartCoroutine(TheScreenEffect.PlayAfterFadeIn(sceneToLaunch));

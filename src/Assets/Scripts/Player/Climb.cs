@@ -102,10 +102,10 @@ public class Climb : MonoBehaviour {
         }
 
         //Find the first raycast spawn
-        bool isSomething = m_colDetec[1].Count == 0;
+        bool isSmallClimb = m_colDetec[1].Count == 0;
         Vector3 spawn;
 
-        if(isSomething) { spawn = m_colDetec[0][0].bounds.ClosestPoint(transform.position + transform.up*.1f); } 
+        if(isSmallClimb) { spawn = m_colDetec[0][0].bounds.ClosestPoint(transform.position + transform.up*.1f); } 
         else {
 
             if(m_colDetec[0].Count == 0) { spawn = m_colDetec[1][0].ClosestPoint(transform.position + transform.up * 1.1f); }
@@ -129,7 +129,7 @@ public class Climb : MonoBehaviour {
 
         //Find the height
         spawn = hit.point - hit.normal * .5f;
-        spawn.y = (detect + transform.up * (isSomething ? 2f : 3f)).y;
+        spawn.y = (detect + transform.up * (isSmallClimb ? 2f : 3f)).y;
         m_hit.Clear();
 
         //Find the limit point
@@ -153,7 +153,7 @@ public class Climb : MonoBehaviour {
         m_param_climb.posFinal = otherHit.point - otherHit.transform.position;
         m_param_climb.type = -1;
 
-        if(!isSomething) { m_param_climb.type = m_colDetec[0].Count == 0 ? 2 : 1; }
+        if(!isSmallClimb) { m_param_climb.type = m_colDetec[0].Count == 0 ? 2 : 1; }
 
         return true;
     }

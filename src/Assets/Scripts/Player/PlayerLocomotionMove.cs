@@ -214,7 +214,7 @@ public class PlayerLocomotionMove : StateMachineBehaviour {
 
         Vector3 pos = m_transform.position;
         Quaternion rotation = m_transform.rotation;
-        var temp = m_motion;
+        var motion = m_motion;
 
         m_rec.ToRec(new CommandSequenced( (en, percent) => {
 
@@ -222,7 +222,7 @@ public class PlayerLocomotionMove : StateMachineBehaviour {
             en.rb.MoveRotation(Quaternion.Lerp(en.transform.rotation, rotation, percent));
         }));
 
-        m_rec.ToRec(new Command( en => { en.animController.SetMotion(temp); } ), m_entity);
+        m_rec.ToRec(new Command( en => { en.animController.SetMotion(motion); } ), m_entity);
     }
 
     //Rotate correctly the character with this limit speed

@@ -130,25 +130,25 @@ public class PlayerPushBehaviour : StateMachineBehaviour {
 
         Control();
 
-        Vector3 temp = new Vector3();
+        Vector3 pushDirection = new Vector3();
 
         if(m_mType == MovingType.BOXES) {
 
-            temp = forwardPush * m_direction.z + rightPush * m_direction.x;
-            s_velocity = TheData.SpeedPush * temp;
+            pushDirection = forwardPush * m_direction.z + rightPush * m_direction.x;
+            s_velocity = TheData.SpeedPush * pushDirection;
         }
         if(m_mType == MovingType.CAMERA) {
 
-            temp = ToolBox.camera.GetForward() * m_direction.z + ToolBox.camera.GetRight() * m_direction.x;
-            s_velocity = TheData.SpeedPush * temp;
+            pushDirection = ToolBox.camera.GetForward() * m_direction.z + ToolBox.camera.GetRight() * m_direction.x;
+            s_velocity = TheData.SpeedPush * pushDirection;
         }
 
-        m_motionValue = Vector3.Dot(temp, forwardPush);
-        m_directionValue = Vector3.Dot(temp, rightPush);
+        m_motionValue = Vector3.Dot(pushDirection, forwardPush);
+        m_directionValue = Vector3.Dot(pushDirection, rightPush);
 
-        var test = Physics.SphereCast( s_entity.transform.position + Vector3.up, .5f, s_velocity.normalized, out RaycastHit hit, s_velocity.magnitude * Time.fixedDeltaTime * 3f, 16777215, QueryTriggerInteraction.Ignore );
+        var hasHit = Physics.SphereCast( s_entity.transform.position + Vector3.up, .5f, s_velocity.normalized, out RaycastHit hit, s_velocity.magnitude * Time.fixedDeltaTime * 3f, 16777215, QueryTriggerInteraction.Ignore );
 
-        if(!test || (test && hit.collider.gameObject == m_pushable.gameObject)) { m_pushable.SetOffset(s_velocity); }
+        if(!hasHit || (hasHit && hit.collider.gameObject == m_pushable.gameObject)) { m_pushable.SetOffset(s_velocity); }
         else { m_pushable.SetOffset(Vector3.zero); }
 
         UpdateToRecord();
@@ -191,8 +191,8 @@ public class PlayerPushBehaviour : StateMachineBehaviour {
 
         Vector3 pos = m_transform.position;
         Quaternion rotation = m_transform.rotation;
-        var temp = m_motionValue;
-        var temp2 = m_directionValue;
+        var motion = m_motionValue;
+        var direction = m_directionValue;
 
         s_rec.ToRec(new CommandSequenced( (en, percent) => {
 
@@ -200,7 +200,7 @@ public class PlayerPushBehaviour : StateMachineBehaviour {
             en.rb.MoveRotation(Quaternion.Lerp(en.transform.rotation, rotation, percent));
         }));
 
-        s_rec.ToRec(new Command( en => { en.animController.SetMotion(temp); en.animController.SetDirection(temp2); } ), s_entity);
+        s_rec.ToRec(new Command( en => { en.animController.SetMotion(motion); en.animController.SetDirection(direction); } ), s_entity);
     }
 
     #endregion

@@ -98,18 +98,18 @@ public class TheData : Singleton<TheData>
     }
     public static void Save() {
 
-        string saveDirectory = Application.persistentDataPath + "/Save/TestSave.save";
-        Directory.CreateDirectory(Path.GetDirectoryName(saveDirectory));
-        File.WriteAllText(saveDirectory, JsonUtility.ToJson(single.m_savable));
+        string savePath = Application.persistentDataPath + "/Save/TestSave.save";
+        Directory.CreateDirectory(Path.GetDirectoryName(savePath));
+        File.WriteAllText(savePath, JsonUtility.ToJson(single.m_savable));
     }
 
     public static void Load() {
 
-        string saveDirectory = Application.persistentDataPath + "/Save/TestSave.save";
+        string savePath = Application.persistentDataPath + "/Save/TestSave.save";
 
-        if (File.Exists(saveDirectory))
+        if (File.Exists(savePath))
         {
-            single.m_savable = JsonUtility.FromJson<Savable>(File.ReadAllText(saveDirectory));
+            single.m_savable = JsonUtility.FromJson<Savable>(File.ReadAllText(savePath));
         }
     }
 

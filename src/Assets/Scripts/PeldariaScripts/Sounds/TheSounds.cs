@@ -47,11 +47,11 @@ public class TheSounds : Singleton<TheSounds>
     }
     public static System.Collections.IEnumerator FadeIn(AudioSource source, float fadeTime)
     {
-        float startVolume = 1.0f;
+        float targetVolume = 1.0f;
         source.volume = 0.0f;
         while (source.volume < 1.0f)
         {
-            source.volume += startVolume * Time.deltaTime / fadeTime;
+            source.volume += targetVolume * Time.deltaTime / fadeTime;
             yield return null;
         }
         source.volume = 1.0f;

@@ -20,7 +20,7 @@ public class PlayerLocomotionIdle : StateMachineBehaviour
     private bool m_ignoreAction;
     private bool m_ignoreJump;
     private float m_fallTime = 0.1f;
-    private bool asLaunchRan;
+    private bool m_hasLaunchedRandom;
     
     private static Command c_TransparentOff = new Command(delegate(Entity en)
     {
@@ -29,7 +29,7 @@ public class PlayerLocomotionIdle : StateMachineBehaviour
 
     private static Command c_Idle = new Command( (Entity en) => en.animController.SetMotion(0f));
 
-    private static Command C_AforDetector = new Command(delegate(Entity en) 
+    private static Command c_UnlockAnim = new Command(delegate(Entity en) 
     {
         en.animController.UnlockAnim();
     });
@@ -65,7 +65,7 @@ public class PlayerLocomotionIdle : StateMachineBehaviour
         m_ignoreAction = TheInput.ActionDown() || TheInput.ActionActive();
         m_ignoreJump =  TheInput.JumpDown() || TheInput.JumpActive();
         m_wait = Random.Range(6f, 20f);
-        asLaunchRan = false;
+        m_hasLaunchedRandom = false;
     }
 
     private void BaseInput()
@@ -134,7 +134,7 @@ public class PlayerLocomotionIdle : StateMachineBehaviour
         if(m_wait <= 0f)
         {
             m_rec.ToRec(new Command((Entity en) => en.animController.SetRandom((int)Random.Range(1.5f, 2.5f))), m_entity);
-            asLaunchRan = true;
+            m_hasLaunchedRandom = true;
             m_wait = Random.Range(10f, 25f);
         }
 
@@ -152,9 +152,9 @@ public class PlayerLocomotionIdle : StateMachineBehaviour
     // OnStateExit is called when a transition ends and the state machine finishes evaluating this state
     override public void OnStateExit(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
     {
-        if(asLaunchRan)
+        if(m_hasLaunchedRandom)
         {
-            m_rec.ToRec(C_AforDetector, m_entity);
+            m_rec.ToRec(c_UnlockAnim, m_entity);
         }
 
         m_rec.ToRec(c_ResetRandom, m_entity);

@@ -25,7 +25,7 @@ public class PlayerLocomotionJump : StateMachineBehaviour
 
     private bool firstUpdate;
 
-    private static Command C_AforDetector = new Command(delegate(Entity en)
+    private static Command c_ActiveOnJump = new Command(delegate(Entity en)
     {
         en.animController.ActiveOnJump();
     });
@@ -62,7 +62,7 @@ public class PlayerLocomotionJump : StateMachineBehaviour
             m_rb.velocity = new Vector3(m_rb.velocity.x, TheData.JumpPow, m_rb.velocity.z);
         else
             m_rb.velocity += Vector3.up * TheData.JumpPow;
-        m_rec.ToRec(C_AforDetector, m_entity);
+        m_rec.ToRec(c_ActiveOnJump, m_entity);
         firstUpdate = true;
     }
 

@@ -52,10 +52,10 @@ public class AudioSubPanel : MonoBehaviour
         {   
             float volume = settings[i].GetVolume();        
             float maxVolume = settings[i].GetMaxVolume();
-            float curiosity = (volume + (80 - maxVolume))/80;
+            float sliderValue = (volume + (80 - maxVolume))/80;
             
             m_selectorSliderList[i].SetTitle(settings[i].GetName());
-            m_selectorSliderList[i].SetValue(curiosity);
+            m_selectorSliderList[i].SetValue(sliderValue);
         }
     }
 

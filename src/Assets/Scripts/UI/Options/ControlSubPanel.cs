@@ -21,12 +21,12 @@ public class ControlSubPanel : MonoBehaviour
     [SerializeField]
     private Sprite m_selectedSprite = null;
 
-    private bool m_panel = true;
+    private bool m_isControllerPanel = true;
 
     void UpdatePanel()
     {
-        m_controllerPanel.SetActive(m_panel);
-        m_keyboardPanel.SetActive(!m_panel);
+        m_controllerPanel.SetActive(m_isControllerPanel);
+        m_keyboardPanel.SetActive(!m_isControllerPanel);
 
         m_controllerButton.sprite = m_unselectedSprite;
         m_keyboardButton.sprite = m_unselectedSprite;
@@ -43,7 +43,7 @@ public class ControlSubPanel : MonoBehaviour
 
     public void SwitchPanel(bool value)
     {
-        m_panel = value;
+        m_isControllerPanel = value;
         UpdatePanel();
     }
 
@@ -57,12 +57,12 @@ public class ControlSubPanel : MonoBehaviour
 
         if (TheInput.HorizontalMotionDownInUI() > 0)
         {
-            m_panel = false;
+            m_isControllerPanel = false;
             UpdatePanel();
         }
         else if (TheInput.HorizontalMotionDownInUI() < 0)
         {
-            m_panel = true;
+            m_isControllerPanel = true;
             UpdatePanel();
         }
     }

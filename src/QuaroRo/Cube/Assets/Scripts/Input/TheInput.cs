@@ -12,42 +12,42 @@ public class TheInput : Singleton<TheInput>
 
 	public static Vector2 Motion()
 	{
-		float yHorizontal = Input.GetAxis("HJoyLeft");
-		float yKeyboard = Input.GetAxis("HKeyboard");
-		float xVertical = Input.GetAxis("VJoyLeft");
-		float xKeyboard = Input.GetAxis("VKeyboard");
+		float xHorizontal = Input.GetAxis("HJoyLeft");
+		float xKeyboard = Input.GetAxis("HKeyboard");
+		float yVertical = Input.GetAxis("VJoyLeft");
+		float yKeyboard = Input.GetAxis("VKeyboard");
 
-		return new Vector2(yHorizontal, xVertical) + new Vector2(yKeyboard, xKeyboard);
+		return new Vector2(xHorizontal, yVertical) + new Vector2(xKeyboard, yKeyboard);
 	}
 
 	public static Vector2 RawMotion()
 	{
-		float yHorizontal = Input.GetAxisRaw("HJoyLeft");
-		float yKeyboard = Input.GetAxisRaw("HKeyboard");
-		float xVertical = Input.GetAxisRaw("VJoyLeft");
-		float xKeyboard = Input.GetAxisRaw("VKeyboard");
+		float xHorizontal = Input.GetAxisRaw("HJoyLeft");
+		float xKeyboard = Input.GetAxisRaw("HKeyboard");
+		float yVertical = Input.GetAxisRaw("VJoyLeft");
+		float yKeyboard = Input.GetAxisRaw("VKeyboard");
 
-		return new Vector2(yHorizontal, xVertical) + new Vector2(yKeyboard, xKeyboard);
+		return new Vector2(xHorizontal, yVertical) + new Vector2(xKeyboard, yKeyboard);
 	}
 
 	public static Vector2 View()
 	{
-		float yHorizontal = Input.GetAxis("HJoyRight");
-		float yKeyboard = Input.GetAxis("Mouse X");
-		float xVertical = Input.GetAxis("VJoyRight");
-		float xKeyboard = Input.GetAxis("Mouse Y");
+		float xHorizontal = Input.GetAxis("HJoyRight");
+		float xMouse = Input.GetAxis("Mouse X");
+		float yVertical = Input.GetAxis("VJoyRight");
+		float yMouse = Input.GetAxis("Mouse Y");
 
-		return new Vector2(yHorizontal, xVertical) + new Vector2(yKeyboard, -xKeyboard);
+		return new Vector2(xHorizontal, yVertical) + new Vector2(xMouse, -yMouse);
 	}
 
 	public static Vector2 RawView()
 	{
-		float yHorizontal = Input.GetAxisRaw("HJoyRight") * Time.deltaTime;
-		float yKeyboard = Input.GetAxisRaw("Mouse X") / Time.deltaTime / 900.0f;
-		float xVertical = Input.GetAxisRaw("VJoyRight") * Time.deltaTime;
-		float xKeyboard = Input.GetAxisRaw("Mouse Y") / Time.deltaTime / 900.0f;
+		float xHorizontal = Input.GetAxisRaw("HJoyRight") * Time.deltaTime;
+		float xMouse = Input.GetAxisRaw("Mouse X") / Time.deltaTime / 900.0f;
+		float yVertical = Input.GetAxisRaw("VJoyRight") * Time.deltaTime;
+		float yMouse = Input.GetAxisRaw("Mouse Y") / Time.deltaTime / 900.0f;
 
-		return new Vector2(yHorizontal, xVertical) + new Vector2(yKeyboard, -xKeyboard);
+		return new Vector2(xHorizontal, yVertical) + new Vector2(xMouse, -yMouse);
 	}
 
     public static float ShieldDown()

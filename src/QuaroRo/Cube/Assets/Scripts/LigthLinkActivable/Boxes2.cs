@@ -17,8 +17,8 @@ public class Boxes2 : MonoBehaviour, IInteractable
 
     private GameObject m_parent;
 
-    private int m_originMask;
-    private int m_mask;
+    private int m_originLayer;
+    private int m_ignoreColliderLayer;
 
     [Header("Sound")]
     [SerializeField]
@@ -33,8 +33,8 @@ public class Boxes2 : MonoBehaviour, IInteractable
     {
         m_rb = GetComponent<Rigidbody>();
         m_box = GetComponent<BoxCollider>();
-        m_originMask = gameObject.layer;
-        m_mask = LayerMask.NameToLayer("ignoreCollider");
+        m_originLayer = gameObject.layer;
+        m_ignoreColliderLayer = LayerMask.NameToLayer("ignoreCollider");
     }
     private void Start()
     {
@@ -173,11 +173,11 @@ public class Boxes2 : MonoBehaviour, IInteractable
 
     public void Activate()
     {
-        gameObject.layer = m_originMask;
+        gameObject.layer = m_originLayer;
     }
     public void Deactivate()
     {
-        gameObject.layer = m_mask;
+        gameObject.layer = m_ignoreColliderLayer;
     }
 
     bool IsGrounded()
@@ -218,8 +218,8 @@ public class Boxes2 : MonoBehaviour, IInteractable
     }
     private void OnCollisionStay(Collision collision)
     {
-        Boxes2 co = collision.collider.GetComponent<Boxes2>();
-        if (co != null && co.isPushed)
+        Boxes2 otherBox = collision.collider.GetComponent<Boxes2>();
+        if (otherBox != null && otherBox.isPushed)
         {
             return;
         }

@@ -18,10 +18,10 @@ public class BoxesGroundCollider : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Collider[] test = Physics.OverlapBox(transform.position + m_center,
+        Collider[] overlaps = Physics.OverlapBox(transform.position + m_center,
             m_halfExtents, Quaternion.identity, 0xFFFFFF, QueryTriggerInteraction.Ignore);
         
-        if (test.Length < 2)
+        if (overlaps.Length < 2)
         {
             m_boxes.m_isGrounded = false;
             m_boxes.transform.parent = null;
