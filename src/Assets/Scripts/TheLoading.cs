@@ -67,8 +67,7 @@ public sealed class TheLoading : Singleton<TheLoading>
         float angleSpawn  = Vector3.SignedAngle(player.forward, spawnElevator.transform.forward, spawnElevator.transform.up);
         player.Rotate(0f, angleSpawn - angleExit, 0f);
 
-        Transform camera  = cameraFollowTemplate.transform;
-        camera.transform.Rotate(0f, angleSpawn - angleExit, 0f);
+        cameraFollowTemplate.Rotate(0f, angleSpawn - angleExit, 0f);
         
         ToolBox.camera.WarpCamera(player, player.position - tmpPlayerPos);
 

@@ -33,8 +33,7 @@ public class UIGame : MonoBehaviour
     }
     private void OnSceneLoaded(Scene scene)
     {
-        var interactablesObjectList = FindObjectsOfType<MonoBehaviour>().OfType<IInteractable>();
-        m_interactablesObject = interactablesObjectList.ToList();
+        m_interactablesObject = FindObjectsOfType<MonoBehaviour>().OfType<IInteractable>().ToList();
     }
 
 

@@ -34,7 +34,7 @@ public class UILevel : MonoBehaviour
 
             Vector3 pos = new Vector3();
             if (m_levelButtonList[i].m_useManualPos)
-                pos = (Vector3)m_levelButtonList[i].m_pos;
+                pos = m_levelButtonList[i].m_pos;
             else
                 pos = m_firstPosition + new Vector3(m_decalVector.x * (i % 3), m_decalVector.y * (i / 3), 0); //x is in fact y
             

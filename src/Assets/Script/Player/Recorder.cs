@@ -105,7 +105,7 @@ namespace Player
                 for (int i = 0; i < m_nbSteps; i++)
                 {
                     // We want to interpolate over the amount of frames we skipped.
-                    float percent = (float)(i + 1) / (float)m_nbSteps;
+                    float percent = (float)(i + 1) / m_nbSteps;
 
                     Command frameCommand = new Command((Entity en) => { command(en, percent); });
                     m_frameSequence[i] += frameCommand;

@@ -75,8 +75,7 @@ public class PlayerClimbSmall : StateMachineBehaviour
     // _k in [0; 1]
     private float CurveA(float _k)
     {
-        float f = -0.95f * (1.75f * _k - 0.5f)*(1.75f * _k - 0.5f) + 0.5f + 2f*_k;
-        return f;
+        return -0.95f * (1.75f * _k - 0.5f)*(1.75f * _k - 0.5f) + 0.5f + 2f*_k;
     }
 /* STATES ---------------------------------------------------------------------- */
 

@@ -140,8 +140,7 @@ public class PlayerLocomotionIdle : StateMachineBehaviour
 
         if(m_physic.FindGround && m_physic.m_hitGround.rigidbody != null)
         {
-            Rigidbody rb = m_physic.m_hitGround.rigidbody;
-            s_rb.velocity = rb.velocity;
+            s_rb.velocity = m_physic.m_hitGround.rigidbody.velocity;
         }
         else
         {

@@ -43,15 +43,14 @@ namespace Player
         {
             Vector3 pos = m_transform.position;
             Quaternion rotation = m_transform.rotation;
-            CommandSequenced toRec = new CommandSequenced
+            s_rec.ToRec(new CommandSequenced
                 (
                        (Entity en, float percent) => 
                        {
                            en.rb.MovePosition(Vector3.Lerp(en.transform.position, pos, percent));
                            en.rb.MoveRotation(Quaternion.Lerp(en.transform.rotation, rotation, percent)); 
                        }
-                );
-            s_rec.ToRec(toRec, null);
+                ), null);
         }
 
         private void UpdateRefCam(bool type)

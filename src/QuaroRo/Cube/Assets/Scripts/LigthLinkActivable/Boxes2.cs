@@ -111,8 +111,7 @@ public class Boxes2 : MonoBehaviour, IInteractable
         }
 
         
-        bool g = IsGrounded();
-        if (!g)
+        if (!IsGrounded())
         {
             isPushed = false;
             m_gVelocity += Vector3.down * 9.8f *Time.fixedDeltaTime;
