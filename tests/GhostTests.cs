@@ -79,6 +79,9 @@ namespace Interlude.Tests
             Do("frames 20");
             Assert.False(Recorder.isRecording);
             Assert.Contains("Play RecEnd on Master volume 1.00", Output);
+            Recorder.Resume();
+            Do("frames 2");
+            Assert.DoesNotContain(Output, l => l.StartsWith("Exception"));
         }
 
         [Fact]

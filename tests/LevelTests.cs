@@ -13,7 +13,15 @@ namespace Interlude.Tests
             Level.Start();
             Do("axis Mouse X 9", "frames 10", "axis Mouse X 0", "frames 1");
             Vector3 right = ToolBox.camera.GetRight(), start = Position;
-            Do("axis HKeyboard 1", "frames 30");
+            Do("axis HKeyboard 1");
+            float turn = 0f;
+            for (int i = 0; i < 30; i++)
+            {
+                Vector3 before = Body.transform.forward;
+                Engine.Step();
+                turn = System.Math.Max(turn, Vector3.Angle(before, Body.transform.forward));
+            }
+            Assert.Equal(TheData.SpeedRotation * Time.frameTime, turn, 1);
             Vector3 moved = Position - start;
             Assert.True(Vector3.Dot(moved.normalized, right) > 0.99f);
             Assert.InRange(moved.magnitude / (29 * Time.frameTime), TheData.SpeedMove * 0.9f, TheData.SpeedMove * 1.05f);
@@ -53,6 +61,13 @@ namespace Interlude.Tests
             Do("axis VKeyboard 0", "frames 40");
             Assert.Equal("Idle", State);
             Assert.True(Mathf.Abs(Position.y) < 0.01f);
+
+            Teleport(-20, 6, 5);
+            Do("call Time.timeScale 13.2", "axis VKeyboard -1");
+            for (int n = 0; State != "Fall" && n < 10; n++) Engine.Step();
+            Do("frames 2");
+            Assert.True(Position.y > 0.5f);
+            Assert.False(Get<Animator>("InGame/Player/PlayerEntity/MainChar").GetBool("OnGround"));
         }
 
         [Fact]
@@ -77,6 +92,14 @@ namespace Interlude.Tests
             }
             Assert.Equal(0.5f, Position.y, 2);
             Assert.True(longest < 0.3f);
+
+            Do("axis VKeyboard 0");
+            Teleport(-8, 2);
+            Do("axis VKeyboard 1", "frames 10", "axis VKeyboard 0");
+            Animator model = Get<Animator>("InGame/Player/PlayerEntity/MainChar");
+            float motion = 3f;
+            for (int n = 0; State == "SmallClimb" && n < 60; n++, Engine.Step()) motion = model.GetFloat("Motion");
+            Assert.Equal(0f, motion);
         }
 
         [Fact]

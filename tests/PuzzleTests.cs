@@ -223,13 +223,13 @@ namespace Interlude.Tests
             Assert.Equal(0f, b.color.a);
             Teleport(20, -12);
             Do("frames 110");
-            Assert.Equal(0.495f, a.color.a, 2);
+            Assert.Equal(0.5f, a.color.a, 3);
             Teleport(20, -2);
             Do("frames 110");
-            Assert.True(a.color.a < 0.01f);
+            Assert.Equal(0f, a.color.a);
             Teleport(12, -12);
             Do("frames 110");
-            Assert.Equal(0.99f, b.color.a, 2);
+            Assert.Equal(1f, b.color.a, 3);
         }
     }
 }

@@ -44,6 +44,11 @@ namespace Interlude.Tests
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Save", "TestSave.save")));
             Do("call TheData.Load");
             Assert.Equal(3, TheData.UnlockedLevel);
+
+            Do("call TheData.ResetData");
+            TheData.OptionSetting.GetAudioSetting("Music").SetVolume(-40f);
+            Do("call TheData.ResetData");
+            Assert.Equal(0f, TheData.OptionSetting.GetAudioSetting("Music").GetVolume());
         }
     }
 }

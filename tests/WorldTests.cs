@@ -25,6 +25,7 @@ namespace Interlude.Tests
             Assert.Equal(2, TheData.UnlockedLevel);
             Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "Waterfall");
             Assert.True(new Vector2(Position.x, Position.z).magnitude < 0.01f);
+            Assert.Same(GameObject.Find("CameraBlockTemplate"), Get<Cinemachine.CinemachineVirtualCamera>("InGame/PlayerFSMCamera/BlockCamera").Follow.parent.gameObject);
             Elevator spawn = ToolBox.spawnElevator;
             Do("frames 480");
             Assert.Equal(21f, Position.y, 1);

@@ -70,7 +70,7 @@ public class Tuto3D : MonoBehaviour
 
     IEnumerator FadeOut()
     {
-        for(int i = currentAlpha; i > 0; --i)
+        for(int i = currentAlpha; i >= 0; --i)
         {
             for (int j = 0; j < images.Length; ++j)
             {
@@ -84,7 +84,7 @@ public class Tuto3D : MonoBehaviour
 
     IEnumerator FadeIn()
     {
-        for (int i = currentAlpha; i < 100; ++i)
+        for (int i = currentAlpha; i <= 100; ++i)
         {
             for (int j = 0; j < images.Length; ++j)
             {

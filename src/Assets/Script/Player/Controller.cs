@@ -195,7 +195,7 @@ namespace Player
             {
                 Gizmos.color = Color.red;
                 Gizmos.matrix = m_pushCollider.transform.localToWorldMatrix;
-                Gizmos.DrawCube(m_pushOverlapOffset, m_pushOverlapHalfLength);
+                Gizmos.DrawCube(Vector3.zero, m_pushOverlapHalfLength * 2.0f);
             }
         }
     }

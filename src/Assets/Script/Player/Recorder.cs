@@ -87,6 +87,7 @@ namespace Player
 
                 if (sequenceTime > maxTimeSeconds)
                 {
+                    m_nbSteps = 0;
                     Stop();
                 }
                 else

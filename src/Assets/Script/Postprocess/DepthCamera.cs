@@ -40,4 +40,10 @@ public class DepthCamera : MonoBehaviour
         m_cam.targetTexture = m_depthMap;
         Graphics.Blit(source, destination, m_depthMat);
     }
+
+    void OnDestroy()
+    {
+        if (m_depthMap != null)
+            RenderTexture.ReleaseTemporary(m_depthMap);
+    }
 }

@@ -116,7 +116,7 @@ public class TheData : Singleton<TheData>
     public static void ResetData() {
 
         single.m_savable.m_unlockedLevel = 1;
-        single.m_savable.m_optionSetting = single.m_defaultOptionSetting;
+        single.m_savable.m_optionSetting = JsonUtility.FromJson<OptionSetting>(JsonUtility.ToJson(single.m_defaultOptionSetting));
     }
 
     override protected void SingletonAwake()

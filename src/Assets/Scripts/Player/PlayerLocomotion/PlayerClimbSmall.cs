@@ -51,13 +51,13 @@ public class PlayerClimbSmall : StateMachineBehaviour
     private void OrientePlayer()
     {
         float angle = Vector3.SignedAngle(m_transform.forward, -m_param.normal, m_transform.up);
-        if(Mathf.Abs(angle) < TheData.SpeedRotation * Time.fixedDeltaTime)
+        if(Mathf.Abs(angle) < TheData.SpeedRotation * Time.deltaTime)
         {
             m_transform.RotateAround(m_transform.position, m_transform.up, angle);
         }
         else
         {
-            m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(angle) * TheData.SpeedRotation *  Time.fixedDeltaTime);
+            m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(angle) * TheData.SpeedRotation *  Time.deltaTime);
         }
     }
 
@@ -166,7 +166,8 @@ public class PlayerClimbSmall : StateMachineBehaviour
                     m_step ++;
                 }
             }
-            s_rec.ToRec(new Command( (Entity en) => en.animController.SetMotion(3f)), s_entity);
+            if(m_step == 1)
+                s_rec.ToRec(new Command( (Entity en) => en.animController.SetMotion(3f)), s_entity);
             m_move = Vector3.Lerp(m_param.posInit, m_param.posFinal, 1f - (m_time / m_timeMax));
             m_move.y = m_param.posInit.y + (m_param.posFinal.y - m_param.posInit.y) * CurveA(1f - (m_time / m_timeMax));
             m_transform.position = m_move + m_param.obj.position;

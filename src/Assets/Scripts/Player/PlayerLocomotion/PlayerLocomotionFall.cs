@@ -67,7 +67,7 @@ public class PlayerLocomotionFall : StateMachineBehaviour
             return;
         }
         m_tFall -= Time.deltaTime;
-        if(!m_bfall && m_tFall > -0.1f && m_tFall < 0f)
+        if(!m_bfall && m_tFall < 0f)
         {
             m_bfall = true;
             m_rec.ToRec(C_TransparentOn, m_entity);
@@ -115,13 +115,13 @@ public class PlayerLocomotionFall : StateMachineBehaviour
     {
         if(m_velocity.sqrMagnitude >= 0.01f)
         {
-            if(Mathf.Abs(m_angle) < TheData.SpeedRotation * Time.fixedDeltaTime)
+            if(Mathf.Abs(m_angle) < TheData.SpeedRotation * Time.deltaTime)
             {
                 m_transform.RotateAround(m_transform.position, m_transform.up, m_angle);
             }
             else
             {
-                m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(m_angle) * TheData.SpeedRotation * Time.fixedDeltaTime);
+                m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(m_angle) * TheData.SpeedRotation * Time.deltaTime);
             }
         }
     }

@@ -132,13 +132,13 @@ public class PlayerLocomotionJump : StateMachineBehaviour
     {
         if(m_velocity.sqrMagnitude >= 0.01f)
         {
-            if(Mathf.Abs(m_angle) < TheData.SpeedRotation * Time.fixedDeltaTime)
+            if(Mathf.Abs(m_angle) < TheData.SpeedRotation * Time.deltaTime)
             {
                 m_transform.RotateAround(m_transform.position, m_transform.up, m_angle);
             }
             else
             {
-                m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(m_angle) * TheData.SpeedRotation * Time.fixedDeltaTime);
+                m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(m_angle) * TheData.SpeedRotation * Time.deltaTime);
             }
         }
     }

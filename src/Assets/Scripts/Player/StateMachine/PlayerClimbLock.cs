@@ -31,13 +31,13 @@ namespace Player
         private void OrientePlayer()
         {
             float angle = Vector3.SignedAngle(m_transform.forward, -m_param.normal, m_transform.up);
-            if (Mathf.Abs(angle) < TheData.SpeedRotation * Time.fixedDeltaTime)
+            if (Mathf.Abs(angle) < TheData.SpeedRotation * Time.deltaTime)
             {
                 m_transform.RotateAround(m_transform.position, m_transform.up, angle);
             }
             else
             {
-                m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(angle) * TheData.SpeedRotation * Time.fixedDeltaTime);
+                m_transform.RotateAround(m_transform.position, m_transform.up, Mathf.Sign(angle) * TheData.SpeedRotation * Time.deltaTime);
             }
         }
 

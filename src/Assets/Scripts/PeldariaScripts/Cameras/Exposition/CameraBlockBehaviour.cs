@@ -66,6 +66,11 @@ public class CameraBlockBehaviour : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Destroy(m_origin);
+    }
+
     void OnDrawGizmos()
     {
         if (m_lookAt && m_follow)

@@ -77,6 +77,10 @@ public class Boxes : MonoBehaviour, ILaserable , IInteractable
         {
             m_boxCollide.size = m_bounds - new Vector3(0.02f, 0.02f, 0.02f);
         }
+        else
+        {
+            m_boxCollide.size = m_bounds;
+        }
     }
 
     private void OnCollisionStay(Collision collision)
